@@ -87,7 +87,7 @@ public class AttackAbility : ActiveAbility
 							// attack. A victim without AgressiveAbility pays 25. An aggressive one
 							// with BossAbility pays 100 and advances both the predator and boss
 							// tasks. Any other aggressive one pays 50.
-							if(health.ApplyDamage( damage ) == true && playerAbility) {
+							if(health.ApplyDamage( damage, true ) == true && playerAbility) {
 								if (animalGot.GetAbility<AgressiveAbility>()==null)
 								{
 									GameManager.Instance.AddMoney(25);

@@ -57,6 +57,7 @@ public class FlyAbility : MoveAbility {
 		foreach (Ability a in abilitiesToDeactivate) {
 			a.AddDeactivator (this);
 		}
+		CheckLandButtons ();
 	}
 
 	protected override void Move () {
@@ -94,6 +95,7 @@ public class FlyAbility : MoveAbility {
 		foreach (Ability a in abilitiesToDeactivate) {
 			a.RemoveDeactivator (this);
 		}
+		CheckLandButtons ();
 	}
 
 	void CheckLandButtons () {
@@ -122,6 +124,7 @@ public class FlyAbility : MoveAbility {
 		// handled.
 		if (item.layer == groundLayer) {
 			grounds.Add (item);
+			CheckLandButtons ();
 			return true;
 		} else
 			return false;
@@ -131,6 +134,7 @@ public class FlyAbility : MoveAbility {
 		base.UncheckItem (item);
 		if (item.layer == groundLayer)
 			grounds.Remove (item);
+		CheckLandButtons ();
 	}
 
 	protected override void UpdateAnimator () {

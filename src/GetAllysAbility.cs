@@ -40,7 +40,7 @@ public class GetAllysAbility : ActiveAbility {
 		} 
 		// If childsCount is at least alliesCount, nothing is spawned.
 		for (int i = childsCount; i < alliesCount; i++) {
-			GameObject newAlly = Instantiate (GamePrefabs.Instance.allys.RandomItem (), animal.transform.position.RandomizeXZ (2f), animal.transform.rotation) as GameObject;
+			GameObject newAlly = Instantiate (GamePrefabs.Instance.allys.RandomItem (), this.animal.transform.position.RandomizeXZ (2f), this.animal.transform.rotation) as GameObject;
 			Animal animal = newAlly.GetComponent<Animal> ();
 			AllyAbility allyA = animal.GetAbility<AllyAbility> ();
 			allyA.ForceStart ();
@@ -107,10 +107,10 @@ public class GetAllysAbility : ActiveAbility {
 		if (item.CompareTag("ally")) {
 			RemoveActivator (item);
 			ally = null;
-			// After one candidate leaves, the next unrecruited AllyAbility still in the activators
-			// takes its place.
+			// After one candidate leaves, the AllyAbility of the next unrecruited candidate still in
+			// the activators takes its place.
 			foreach (var a in activators) {
-				AllyAbility c = a as AllyAbility;
+				AllyAbility c = a != null ? ((GameObject)a).GetComponent<Animal> ().GetAbility<AllyAbility> () : null;
 				if (c != null)
 					if (!c.isAlly) {
 						ally = c;

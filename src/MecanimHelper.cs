@@ -70,12 +70,12 @@ public class MecanimHelper : MonoBehaviour {
 	
 	
 	
-	public static void SetAnimationEvent (AnimationEvent animationEvent)
+	public static void SetAnimationEvent (CharacterAction.AnimationEvent animationEvent)
 	{
 		Instance ().StartCoroutine (Instance ().ApplyEvent (animationEvent));
 	}
 	
-	IEnumerator ApplyEvent (AnimationEvent animationEvent)
+	IEnumerator ApplyEvent (CharacterAction.AnimationEvent animationEvent)
 	{
 		yield return new WaitForSeconds (animationEvent.delay);
 		animationEvent.go.BroadcastMessage (animationEvent.functionName);		
