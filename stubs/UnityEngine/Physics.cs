@@ -236,11 +236,26 @@ namespace UnityEngine
 		public const float Gravity = -9.81f;
 		static Dictionary<long, Collider[]> pairs = new Dictionary<long, Collider[]>();
 
-		struct Box
+		sealed class Box
 		{
 			public Collider c;
 			public Rigidbody rb;
 			public Vector3 min, max;
+
+			public Box(Collider c, Rigidbody rb)
+			{
+				this.c = c;
+				this.rb = rb;
+				Measure();
+			}
+
+			public void Measure()
+			{
+				Vector3 center, ext;
+				c.World(out center, out ext);
+				min = center - ext;
+				max = center + ext;
+			}
 		}
 
 		internal static void Reset()
@@ -248,7 +263,8 @@ namespace UnityEngine
 			pairs.Clear();
 		}
 
-		static List<Box> LiveBoxes()
+		// Boxes of enabled colliders on active scene objects; bodies gets the rigidbodies found on the way.
+		static List<Box> LiveBoxes(List<Rigidbody> bodies = null)
 		{
 			List<Box> list = new List<Box>();
 			foreach (GameObject go in Runtime.objects)
@@ -257,16 +273,11 @@ namespace UnityEngine
 					{
 						Collider c = comp as Collider;
 						if ((object)c != null && c.enabled && !c.dying)
-							list.Add(Measure(c, c.attachedRigidbody));
+							list.Add(new Box(c, c.attachedRigidbody));
+						else if (bodies != null && comp is Rigidbody && !((Rigidbody)comp).isKinematic)
+							bodies.Add((Rigidbody)comp);
 					}
 			return list;
-		}
-
-		static Box Measure(Collider c, Rigidbody rb)
-		{
-			Vector3 center, ext;
-			c.World(out center, out ext);
-			return new Box { c = c, rb = rb, min = center - ext, max = center + ext };
 		}
 
 		static bool Overlap(Box a, Box b)
@@ -277,13 +288,10 @@ namespace UnityEngine
 		// One fixed step: rigidbodies move and rest on colliders below, then trigger enters/exits are sent.
 		internal static void Simulate(float dt)
 		{
-			List<Box> boxes = LiveBoxes();
-			foreach (GameObject go in Runtime.objects.ToArray())
-			{
-				Rigidbody rb = Runtime.Visible(go) ? go.GetComponent<Rigidbody>() : null;
-				if ((object)rb != null && !rb.isKinematic)
-					Move(rb, dt, boxes);
-			}
+			List<Rigidbody> bodies = new List<Rigidbody>();
+			List<Box> boxes = LiveBoxes(bodies);
+			foreach (Rigidbody rb in bodies)
+				Move(rb, dt, boxes, boxes.FindAll(b => (object)b.rb == rb));
 			// Sweep along x: only boxes whose x ranges overlap are compared.
 			boxes.Sort((p, q) => p.min.x.CompareTo(q.min.x));
 			Dictionary<long, Collider[]> now = new Dictionary<long, Collider[]>();
@@ -333,7 +341,7 @@ namespace UnityEngine
 							Runtime.Send(c, message, other);
 		}
 
-		static void Move(Rigidbody rb, float dt, List<Box> boxes)
+		static void Move(Rigidbody rb, float dt, List<Box> boxes, List<Box> own)
 		{
 			Vector3 v = rb.velocity;
 			if (rb.useGravity)
@@ -347,29 +355,30 @@ namespace UnityEngine
 			Transform t = rb.transform;
 			t.position += v * dt;
 			// Resting: a non-trigger collider overlapping the body's colliders from below lifts it onto its top.
-			Box body = new Box();
-			bool any = false;
-			for (int i = 0; i < boxes.Count; i++)
-				if ((object)boxes[i].rb == rb)
-				{
-					Box b = boxes[i] = Measure(boxes[i].c, rb);
-					if (b.c.isTrigger)
-						continue;
-					body.min = any ? Vector3.Min(body.min, b.min) : b.min;
-					body.max = any ? Vector3.Max(body.max, b.max) : b.max;
-					any = true;
-				}
-			float lift = 0f, reach = (body.max.y - body.min.y) * 0.5f + Mathf.Abs(v.y * dt) + 0.01f;
-			if (any && !rb.Frozen(RigidbodyConstraints.FreezePositionY))
+			Box body = null;
+			foreach (Box b in own)
+			{
+				b.Measure();
+				if (b.c.isTrigger)
+					continue;
+				if (body == null)
+					body = new Box(b.c, rb);
+				body.min = Vector3.Min(body.min, b.min);
+				body.max = Vector3.Max(body.max, b.max);
+			}
+			float lift = 0f;
+			if (body != null && !rb.Frozen(RigidbodyConstraints.FreezePositionY))
+			{
+				float reach = (body.max.y - body.min.y) * 0.5f + Mathf.Abs(v.y * dt) + 0.01f;
 				foreach (Box b in boxes)
-					if (!b.c.isTrigger && (object)b.rb != rb && Overlap(body, b) && b.max.y - body.min.y <= reach)
+					if ((object)b.rb != rb && !b.c.isTrigger && Overlap(body, b) && b.max.y - body.min.y <= reach)
 						lift = Mathf.Max(lift, b.max.y - body.min.y);
+			}
 			if (lift > 0f)
 			{
 				t.position += new Vector3(0f, lift, 0f);
-				for (int i = 0; i < boxes.Count; i++)
-					if ((object)boxes[i].rb == rb)
-						boxes[i] = Measure(boxes[i].c, rb);
+				foreach (Box b in own)
+					b.Measure();
 				if (v.y <= 0f)
 					v = Vector3.zero;
 			}

@@ -66,7 +66,7 @@ namespace UnityEngine
 			}
 			if ((object)only == null)
 				foreach (Transform child in go.transform.children.ToArray())
-					if (child.parentField == go.transform)
+					if ((object)child.parentField == go.transform)
 						Refresh(child.gameObject);
 		}
 
@@ -192,12 +192,10 @@ namespace UnityEngine
 
 		static void EndOfFrame()
 		{
-			foreach (KeyValuePair<Object, double> d in pendingDestroys.ToArray())
-				if (d.Value <= time + 1e-7)
-				{
-					pendingDestroys.Remove(d);
-					DestroyNow(d.Key);
-				}
+			List<KeyValuePair<Object, double>> due = pendingDestroys.FindAll(d => d.Value <= time + 1e-7);
+			pendingDestroys.RemoveAll(d => d.Value <= time + 1e-7);
+			foreach (KeyValuePair<Object, double> d in due)
+				DestroyNow(d.Key);
 			Compact();
 			if (pendingLoad != null)
 			{
