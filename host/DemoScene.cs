@@ -20,7 +20,8 @@ namespace Host
 			Add<Camera>(cam);
 			Add<HighlightNearestFace>(Go("Cube", cam.transform));
 
-			// D1: ads and cloud check
+			// D1: ads and cloud check (the ads stand-in is kept from the Menu; this one serves a start in Demo)
+			Add<GBNHZinit>(Go("GBNHZinit"));
 			Transform canvas = Canvas("Canvas").transform;
 			TestAds ads = Add<TestAds>(Go("TestAds"));
 			Set(ads, "loadingPanel", Image("LoadingPanel", canvas).gameObject);

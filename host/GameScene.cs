@@ -96,7 +96,7 @@ namespace Host
 			bm.maxBotDistance = 30;
 			bm.bots = new List<Bot>();
 			bm.wayPointsContainer = Points("WayPoints", bmGo.transform, new Vector3(40, 0, 4), new Vector3(46, 0, -4), new Vector3(52, 0, 2));
-			bm.allysPointsContainer = Points("AllyPoints", bmGo.transform, new Vector3(-2, 0, -1.5f), new Vector3(2, 0, -1.8f));
+			bm.allysPointsContainer = Points("AllyPoints", bmGo.transform, new Vector3(-2.6f, 0, -1.6f), new Vector3(2.6f, 0, -1.8f));
 
 			// The player: each ability on its own child.
 			PlayerTriggerCollider reach;
@@ -311,11 +311,18 @@ namespace Host
 			GrabAbility grab = player.GetAbility<GrabAbility>();
 			StringBuilder s = new StringBuilder("skin " + player.animator.GetComponent<Renderer>().sharedMaterial.name + " size " + V(player.size));
 			s.Append(" eating " + (eat.food != null ? eat.food.name + " " + V(eat.food.progress) : "-") + (eat.isEating ? "+" : ""));
-			s.Append(" mouth " + (grab.foodInMouth != null ? grab.foodInMouth.name : "-") + " allies " + player.GetAbility<GetAllysAbility>().allies.Count);
+			Food target = (Food)typeof(GrabAbility).GetField("food", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(grab);
+			s.Append(" grab " + (target != null ? target.name : "-") + " mouth " + (grab.foodInMouth != null ? grab.foodInMouth.name : "-") + " allies " + player.GetAbility<GetAllysAbility>().allies.Count);
 			s.Append(" young " + player.GetAbility<MakeChildAbility>().childsCount + " fly " + (player.rb.useGravity ? "off" : "on") + " reach:");
 			foreach (GameObject go in player.GetComponentInChildren<PlayerTriggerCollider>().collidedObjects)
-				if (go != null && go.layer != GroundLayer && go.GetComponent<Collider>().isTrigger == false)
+				if (go != null && go.layer != GroundLayer && go.GetComponent<PlayerTriggerCollider>() == null)
 					s.Append(" " + go.name);
+			o.WriteLine(s);
+			s = new StringBuilder("view camera " + Camera.main.transform.position + " mark " + player.mapMark.transform.position);
+			Transform sign = GameObject.Find("HomeSign").transform;
+			s.Append(" sign faces " + V(Vector3.Angle(sign.forward, Camera.main.transform.position - sign.position)) + " deg scale " + V(sign.localScale.x) + " bars");
+			foreach (StatBar bar in Object.FindObjectsOfType<StatBar>())
+				s.Append(" " + bar.name + " " + V(bar.FillAmount) + "/" + V(bar.bar.rectTransform.sizeDelta.x));
 			o.WriteLine(s);
 			foreach (Animal a in Object.FindObjectsOfType<Animal>())
 			{
@@ -581,6 +588,7 @@ namespace Host
 			GameObject go = Solid(name, null, position, Vector3.one * scale, name);
 			Add<BoxCollider>(go).center = new Vector3(0, 0.5f, 0);
 			Add<Rigidbody>(go).isKinematic = true;	// keeps its own body when carried in a mouth
+			go.GetComponent<BoxCollider>().isTrigger = true;	// animals walk through it instead of climbing it
 			Food food = Add<Food>(go);
 			food.size = size;
 			food.colliders = new List<Collider>();

@@ -136,6 +136,9 @@ namespace Host
 		// Non-UI state of the menu's swipe helpers.
 		public static void Look(TextWriter o)
 		{
+			MenuManager mm = Object.FindObjectOfType<MenuManager>();
+			if (mm != null)
+				o.WriteLine("sound listener " + (mm.cameraAudioListener.enabled ? "on" : "off") + ", control type " + mm.controlType);
 			SwipePanelLevel p = Object.FindObjectOfType<SwipePanelLevel>();
 			if (p != null)
 				o.WriteLine("level panel x " + p.transform.position.x.ToString("0.#") + (p.enabled ? " swipe" : "") + (p.isOn ? " dragging" : ""));

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
@@ -135,7 +134,14 @@ namespace Host
 					o.WriteLine("unknown command " + a[0]);
 					return;
 			}
+			// One frame; when it loaded a scene, one more so the new scene's Start has run.
+			GameObject[] roots = SceneManager.GetActiveScene().GetRootGameObjects();
+			GameObject probe = roots.Length > 0 ? roots[0] : null;
 			EngineHost.Step();
+			if ((object)probe != null && probe == null && !EngineHost.QuitRequested)
+				EngineHost.Step();
+			if (EngineHost.QuitRequested)
+				o.WriteLine("application quit");
 		}
 
 		static void Send(string[] a)
