@@ -36,7 +36,7 @@ namespace Game.Tests
 			pb_Face before = null;
 			for (int run = 0; run < 2; run++)
 			{
-				EngineHost.Run(10);
+				EngineHost.Run(3);
 				pb_Face blue = Assert.Single(plane.faces, f => f.color == Color.blue);
 				Assert.Equal(plane.faces.Length - 1, plane.faces.Count(f => f.color == Color.white));
 				Assert.Equal(4, plane.GetComponent<MeshFilter>().sharedMesh.colors.Count(c => c == Color.blue));

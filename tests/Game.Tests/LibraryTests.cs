@@ -286,7 +286,7 @@ namespace Game.Tests
 			EngineHost.Run(0.2f);
 			Assert.False(animator.GetBool("Jump"));
 			Probe probe = new GameObject("Target").AddComponent<Probe>();
-			MecanimHelper.SetAnimationEvent(new AnimationEvent { go = probe.gameObject, functionName = "Click", delay = 1 });
+			MecanimHelper.SetAnimationEvent(new CharacterAction.AnimationEvent { go = probe.gameObject, functionName = "Click", delay = 1 });
 			EngineHost.Run(0.5f);
 			Assert.Equal(0, probe.clicks);
 			EngineHost.Run(1);
@@ -309,9 +309,9 @@ namespace Game.Tests
 		public void Random_array_has_no_repeats_below_source_length()
 		{
 			TestKit.Start(null);
-			string[] picked = new[] { "a", "b", "c", "d", "e" }.RandomArray(4);
-			Assert.Equal(4, picked.Distinct().Count());
-			Assert.All(picked, p => Assert.Contains(p, "abcde"));
+			string[] source = { "a", "b", "c", "d", "e" };
+			for (int i = 0; i < 20; i++)
+				Assert.Equal(4, source.RandomArray(4).Intersect(source).Count());
 		}
 
 		[Fact]

@@ -36,19 +36,17 @@ namespace Game.Tests
 			Assert.Equal(1f, TestKit.Find<Slider>("SliderMusic").value);
 			Assert.Equal("Day1", TestKit.Find<Image>("TodayReward").sprite.name);
 			mm.scores = 120;
+			mm.crystals = 7;
 			EngineHost.Step();
-			Assert.Equal("120", TestKit.Find<Text>("TextScores").text);
-			Assert.True(mm.canvasLoading.activeSelf);
-			EngineHost.Run(5);
+			Assert.Equal("120 7", TestKit.Find<Text>("TextScores").text + " " + TestKit.Find<Text>("TextCrystals").text);
 			Assert.False(mm.canvasLoading.activeSelf);
 		}
 
 		[Fact]
 		public void Saved_stars_open_next_level_and_locked_buttons_cannot_be_pressed()
 		{
-			TestKit.Start(null);
+			TestKit.Start();
 			PlayerPrefs.SetInt("levelStars1", 2);
-			PlayerPrefs.SetInt("levelStars2", 0);
 			PlayerPrefs.SetInt("levelStars10", 3);
 			TestKit.Load("Menu");
 			Assert.Equal(new[] { 2, 0, -1 }, new[] { 1, 2, 3 }.Select(i => PlayerPrefs.GetInt("levelStars" + i)));

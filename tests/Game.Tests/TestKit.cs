@@ -20,6 +20,7 @@ namespace Game.Tests
 			PrefsPath = Path.Combine(Path.GetTempPath(), "gametests-" + Guid.NewGuid().ToString("N") + ".prefs");
 			EngineHost.Reset(PrefsPath);
 			UnityEngine.Random.InitState(1);
+			GBNHZinit.isLoaded = false;
 			CrossPlatformInputManager.SetAxis("Horizontal", 0);
 			CrossPlatformInputManager.SetAxis("Vertical", 0);
 			Host.Scenes.Register();
