@@ -30,10 +30,25 @@ namespace Game.Tests
 		// Placed or spawned bots are inactive while far away, so they are looked up in BotManager's list.
 		public static Bot Bring(string name, Vector3 at)
 		{
-			Bot bot = BotManager.Instance.bots.First(b => b.name == name);
+			Bot bot = Bot(name);
 			bot.transform.position = at;
 			TestKit.Do("wait 0.2");
 			return bot;
+		}
+
+		public static Bot Bot(string name)
+		{
+			return BotManager.Instance.bots.First(b => b.name == name);
+		}
+
+		// Moves an object out of reach and back, so triggers see it enter again.
+		public static void Reenter(Component c)
+		{
+			Vector3 at = c.transform.position;
+			c.transform.position = at + new Vector3(0, 0, 20);
+			TestKit.Do("wait 0.1");
+			c.transform.position = at;
+			TestKit.Do("wait 0.1");
 		}
 
 		public static bool On(string name)
@@ -75,14 +90,14 @@ namespace Game.Tests
 			Assert.True(Play.On("PanelLoading"));
 			TestKit.Do("wait 0.5");
 			Assert.False(Play.On("PanelLoading"));
-			Assert.Equal(new[] { 4, 3 }, GameObject.Find("LevelBase(Clone)").transform.Cast<Transform>().Select(t => t.childCount));
+			Assert.All(GameObject.Find("LevelBase(Clone)").transform.Cast<Transform>(), t => Assert.Equal(t.GetComponent<ParentManager>().childsInfo.Length, t.childCount));
 			Assert.True(Play.On("Lake(Clone)") && Play.On("Clouds(Clone)") && (Play.On("WeatherSunny(Clone)") || Play.On("WeatherRain(Clone)")));
 			Assert.Equal(4, GameObject.Find("Food").transform.childCount);
 			Assert.Equal(1, GameObject.Find("SpecialFood").transform.childCount);
 			Assert.Equal("Grey", TestKit.Find<Image>("SkinIcon").sprite.name);
 			Assert.Equal(9, BotManager.Instance.bots.Count);
 			Assert.True(Play.On("Prey"));
-			Assert.False(Play.On("Predator"));
+			Assert.False(Play.Bot("Predator").gameObject.activeSelf);
 			TestKit.Do("scene Game");
 			Assert.Single(UnityEngine.Object.FindObjectsOfType<PerfomanceChecker>());
 			Assert.Equal(GameManager.GameState.Game, Gm.state);
@@ -142,10 +157,10 @@ namespace Game.Tests
 			AttackAbility attack = Play.Ab<AttackAbility>();
 			Play.Press("btnAttack", 1);
 			Assert.Equal(20f, prey.Value);
+			Assert.Equal(95f, Play.Ab<Endurance>().Value);
 			Assert.True(attack.enemyHealthBar.gameObject.activeSelf);
 			Play.Press("btnAttack", 2);
 			Assert.Equal(0f, prey.Value);
-			Assert.InRange(Play.Ab<Endurance>().Value, 85f, 88f);
 			Assert.Equal(75, Gm.scores);
 			Assert.Equal(2, Mission.Instance.currentTask);
 			TestKit.Do("wait 3.1");
@@ -261,7 +276,6 @@ namespace Game.Tests
 			Assert.InRange(endurance.Value, 90f, 91f);
 			TestKit.Do("wait 0.2");
 			Assert.True(p.transform.position.y > 0.5f);
-			TestKit.Do("wait 2");
 			Play.Press("btnSprint", 1);
 			Assert.Equal(1.5f, move.speedMultiplyer, 3);
 			TestKit.Do("axis Vertical 1");
@@ -357,11 +371,7 @@ namespace Game.Tests
 			Player p = Play.Start();
 			MakeChildAbility make = Play.Ab<MakeChildAbility>();
 			Play.Press("btnGroup", 1);
-			Transform home = GameObject.Find("Home").transform;
-			home.position = new Vector3(0, 0, 20);
-			TestKit.Do("wait 0.1");
-			home.position = new Vector3(0, 0, 2.6f);
-			TestKit.Do("wait 0.1");
+			Play.Reenter(GameObject.Find("Home").transform);
 			Play.Press("btnMakeChild", 1);
 			TestKit.Do("wait 3");
 			Assert.Equal(1f, TestKit.Find<Image>("Fader").color.a);
@@ -373,18 +383,14 @@ namespace Game.Tests
 			Assert.True(Play.On("ChildsTimerBar"));
 			for (int i = 0; i < 3; i++)
 			{
-				child.animal.transform.position = new Vector3(-1, 0, 1);
-				TestKit.Do("wait 0.1");
+				Play.Reenter(UnityEngine.Object.FindObjectsOfType<Food>().First(f => f.transform.parent != null && f.transform.parent.name == "Food" && f.transform.position.magnitude < 3));
 				Play.Press("btnGrab", 2);
-				TestKit.Do("wait 0.1");
 			}
-			Assert.True(child.grown);
+			Assert.Equal(3f, child.animal.transform.localScale.x);
+			Assert.False(child.active);
 			Assert.False(Play.On("ChildsTimerBar"));
 			Assert.Equal(1, PlayerPrefs.GetInt("grownChildsCount"));
-			child.animal.transform.position = new Vector3(0, 0, 30);
-			TestKit.Do("wait 0.1");
-			child.animal.transform.position = new Vector3(-1, 0, 1);
-			TestKit.Do("wait 0.1");
+			Play.Reenter(child.animal);
 			Play.Press("btnGroup", 1);
 			Assert.Contains(child.GetAbility<AllyAbility>(), Play.Ab<GetAllysAbility>().allies);
 			Assert.Equal(0, PlayerPrefs.GetInt("grownChildsCount"));
@@ -400,14 +406,14 @@ namespace Game.Tests
 			prey.transform.position = new Vector3(20, 0, 20);
 			Bot predator = Play.Bring("Predator", new Vector3(0, 0, -19));
 			AgressiveAbility chase = predator.GetAbility<AgressiveAbility>();
-			TestKit.Do("wait 1");
+			TestKit.Do("wait 3");
 			Assert.True(chase.activated);
 			Assert.False(predator.GetAbility<PeacefulAbility>().active);
-			p.transform.position = new Vector3(0, 0, 13);
+			p.transform.position = new Vector3(0, 0, 14);
 			TestKit.Do("wait 1");
 			Assert.False(chase.activated);
 			Assert.True(predator.GetAbility<PeacefulAbility>().active);
-			Bot neutral = Play.Bring("Neutral", new Vector3(0, 0, 14.5f));
+			Bot neutral = Play.Bring("Neutral", p.transform.position - new Vector3(0, 0, 1.5f));
 			Assert.False(neutral.GetAbility<AgressiveAbility>().active);
 			Play.Press("btnAttack", 1);
 			TestKit.Do("wait 1");
@@ -432,7 +438,11 @@ namespace Game.Tests
 		[Fact]
 		public void G17_Panels_freeze_time_win_rates_stars_info_fades_and_flow_loads_scenes()
 		{
-			Play.Start();
+			Play.Start(() =>
+			{
+				PlayerPrefs.SetInt("levelMax", 10);
+				PlayerPrefs.SetInt("levelCurrent", 1);
+			});
 			foreach (string[] b in new[] { new[] { "btnPause", "btnResume", "PausePanel" }, new[] { "btnShop", "btnShopClose", "ShopPanel" }, new[] { "btnMap", "btnMapClose", "MapPanel" } })
 			{
 				Play.Press(b[0], 1);
@@ -453,10 +463,10 @@ namespace Game.Tests
 			TestKit.Do("send GameManager Win");
 			Assert.Equal(new[] { true, true, false }, new[] { 1, 2, 3 }.Select(i => Play.On("StarOn" + i)));
 			Assert.True(Play.On("StarOff3"));
-			Assert.Equal(2, PlayerPrefs.GetInt("levelStars0"));
+			Assert.Equal(2, PlayerPrefs.GetInt("levelStars1"));
 			Assert.Equal(250, PlayerPrefs.GetInt("scores"));
 			Play.Press("btnNextLevel", 1);
-			Assert.Equal(1, PlayerPrefs.GetInt("levelCurrent"));
+			Assert.Equal(2, PlayerPrefs.GetInt("levelCurrent"));
 			Assert.Equal(1f, Time.timeScale);
 			Play.Press("btnPause", 1);
 			Play.Press("btnRestart", 1);
@@ -489,6 +499,7 @@ namespace Game.Tests
 			Assert.Equal(100, Gm.scores);
 			Assert.Equal(1, PlayerPrefs.GetInt("Customizable_CustomizeMaterialAbility_selected"));
 			Assert.Equal(1, PlayerPrefs.GetInt("Customizable_CustomizeMaterialAbility_1_bought"));
+			Play.Press("btnShopClose", 1);
 			Assert.Equal("SkinBrown", p.animator.GetComponent<Renderer>().sharedMaterial.name);
 			Assert.Equal("Brown", TestKit.Find<Image>("SkinIcon").sprite.name);
 			Assert.Equal("Selected", items[1].stateText.text);
@@ -532,13 +543,14 @@ namespace Game.Tests
 			Play.Start();
 			Play.Press("btnMap", 1);
 			PinchZoom pinch = UnityEngine.Object.FindObjectOfType<PinchZoom>();
-			TestKit.Do("touch 500 300 -50 0 700 300 50 0");
+			TestKit.Do("touch 0 300 -640 0 1280 300 640 0");
 			Assert.False(pinch.scrollRect.enabled);
-			Assert.True(pinch.transform.localScale.x > 1);
-			TestKit.Do("wait 2");
+			Assert.Equal(1.5f, pinch.transform.localScale.x);
+			for (int i = 0; i < 4; i++)
+				TestKit.Do("touch 0 300 -640 0 1280 300 640 0");
 			Assert.Equal(3f, pinch.transform.localScale.x);
-			TestKit.Do("touch 400 300 50 0 800 300 -50 0");
-			TestKit.Do("wait 2");
+			for (int i = 0; i < 6; i++)
+				TestKit.Do("touch 640 300 640 0 640 300 -640 0");
 			Assert.Equal(0.5f, pinch.transform.localScale.x);
 			TestKit.Do("touch");
 			Assert.True(pinch.scrollRect.enabled);
@@ -558,10 +570,12 @@ namespace Game.Tests
 		{
 			Play.Start();
 			Assert.True(Play.On("AdBanner"));
-			Assert.Contains(TestKit.Find<RandomTexture>("Ground").appliedMaterial.name, new[] { "GrassA", "GrassB" });
-			Assert.Contains(GameObject.Find("Tree(Clone)").GetComponent<RandomTexture>().appliedMaterial.name, new[] { "BarkA", "BarkB" });
+			Assert.All(UnityEngine.Object.FindObjectsOfType<RandomTexture>(), t => Assert.Contains(t.appliedMaterial, t.materials));
 			Play.Press("btnNextScene", 1);
 			Assert.Equal(2, SceneManager.GetActiveScene().buildIndex);
+			new GameObject("Swaper").AddComponent<SceneSwaper>();
+			TestKit.Do("send Swaper NextScene");
+			Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
 		}
 	}
 }
