@@ -15,6 +15,7 @@ namespace Host
 	{
 		const int GroundLayer = 8;
 		enum Kind { Peaceful, Predator, Neutral, Boss, Female, Child }
+		static GameObject checker;
 
 		public static void Build()
 		{
@@ -104,15 +105,15 @@ namespace Host
 			player.tag = "Player";
 			Transform mouth = Go("Mouth", player.animator.transform).transform;
 			mouth.localPosition = new Vector3(0, 0.2f, 0.6f);
-			MoveAbility move = Loop(Ab<MoveAbility>(player, "Move"), RT.FixedUpdate, 0.02f);
+			Loop(Ab<MoveAbility>(player, "Move"), RT.FixedUpdate, 0.02f);
 			Health health = Stat(Ab<Health>(player, "Health"), RT.None, 0, 100);
 			health.attackedSound = SceneKit.Clip("Hurt");
 			Satiety satiety = Stat(Ab<Satiety>(player, "Satiety"), RT.TimedDelay, 1, 100);
-			satiety.lowingSpeed = 1;
+			satiety.lowingSpeed = 0.5f;
 			satiety.damageSpeed = 2;
 			Endurance endurance = Stat(Ab<Endurance>(player, "Endurance"), RT.TimedDelay, 0.25f, 100);
 			Sleepinness sleepiness = Stat(Ab<Sleepinness>(player, "Sleepiness"), RT.TimedDelay, 1, 100);
-			sleepiness.decreaseSpeed = 1;
+			sleepiness.decreaseSpeed = 0.5f;
 			AttackAbility attack = Ab<AttackAbility>(player, "Attack");
 			attack.trigger = reach;
 			attack.perLevelDamage = Steps(10, 5);
@@ -133,7 +134,7 @@ namespace Host
 			JumpAbility jump = Ab<JumpAbility>(player, "Jump");
 			jump.perLevelMultiplier = Steps(1, 0.1f);
 			SprintAbility sprint = Loop(Ab<SprintAbility>(player, "Sprint"), RT.TimedDelay, 0.1f);
-			sprint.enduranceDecrease = 10;
+			sprint.enduranceDecrease = 30;
 			sprint.perLevelSpeedMultipliers = Steps(1.5f, 0.1f);
 			HowlAbility howl = Ab<HowlAbility>(player, "Howl");
 			howl.disableButtonOnDeactivate = false;	// nothing activates howl: its button stays up
@@ -150,7 +151,6 @@ namespace Host
 			skin.selected = 0;
 			FlyAbility fly = Loop(Ab<FlyAbility>(player, "Fly"), RT.FixedUpdate, 0.02f);
 			fly.trigger = reach;
-			fly.disableAbilityItself = false;	// stays reachable for its buttons' CheckLandButtons message
 			fly.abilitiesToDeactivate = new List<Ability> { attack, eat, grab, sleep, jump, makeChild };
 			foreach (ActiveAbility a in player.GetComponentsInChildren<ActiveAbility>())
 			{
@@ -159,11 +159,11 @@ namespace Host
 			}
 			follow.target = player.transform;
 
-			// Placed animals: prey beside the start, the dangerous ones far out.
+			// Placed animals: prey beside the start, a predator out east, a neutral and a boss out west.
 			MakeBot("Prey", Kind.Peaceful, new Vector3(2.4f, 0, 1), 0f);
 			MakeBot("Predator", Kind.Predator, new Vector3(40, 0, 0), 0f);
-			MakeBot("Neutral", Kind.Neutral, new Vector3(46, 0, 3), 0f);
-			MakeBot("Boss", Kind.Boss, new Vector3(52, 0, -3), 0f);
+			MakeBot("Neutral", Kind.Neutral, new Vector3(-16, 0, 3), 0f);
+			MakeBot("Boss", Kind.Boss, new Vector3(-29, 0, -4), 0f);
 
 			// GameManager with the game UI: one panel per state.
 			GameObject gmGo = SceneKit.Canvas("GameManager");
@@ -180,32 +180,33 @@ namespace Host
 
 			RectTransform hud = Panel("HUD", g, true);
 			int slot = 0;
-			Button Action(string name, Object target, string method, object arg = null, bool active = true)
+			Button HudButton(string name, Object target, string method, object arg = null, bool active = true)
 			{
 				Button b = Btn(name, hud, target, method, arg, active);
 				((RectTransform)b.transform).anchoredPosition = new Vector2(560 - 90 * (slot % 8), -300 + 90 * (slot++ / 8));
 				return b;
 			}
-			attack.button = Action("btnAttack", attack, "Act");
-			superAttack.button = Action("btnSuperAttack", superAttack, "Act");
+			attack.button = HudButton("btnAttack", attack, "Act");
+			superAttack.button = HudButton("btnSuperAttack", superAttack, "Act");
 			Cooldown(superAttack.button, 0);	// the ability sets its own 10 s
-			eat.button = Action("btnEat", eat, "Act");
-			grab.button = Action("btnGrab", grab, "Act");
+			eat.button = HudButton("btnEat", eat, "Act");
+			grab.button = HudButton("btnGrab", grab, "Act");
 			grab.buttonImage = grab.button.GetComponent<Image>();
-			sleep.button = Action("btnSleep", sleep, "Act");
-			jump.button = Action("btnJump", jump, "Act");
-			howl.button = Action("btnHowl", howl, "Act");
+			sleep.button = HudButton("btnSleep", sleep, "Act");
+			jump.button = HudButton("btnJump", jump, "Act");
+			howl.button = HudButton("btnHowl", howl, "Act");
 			Cooldown(howl.button, 60);
-			group.button = Action("btnGroup", group, "Act");
-			makeChild.button = Action("btnMakeChild", makeChild, "Act");
-			sprint.button = Action("btnSprint", sprint, "Enable");
-			Action("btnSprintRelease", sprint, "Disable");
-			fly.flyButton = Landing(Action("btnFly", fly, "Activate"), fly);
-			fly.landButton = Landing(Action("btnLand", fly, "Deactivate", null, false), fly);
+			group.button = HudButton("btnGroup", group, "Act");
+			makeChild.button = HudButton("btnMakeChild", makeChild, "Act");
+			sprint.button = HudButton("btnSprint", sprint, "Enable");
+			HudButton("btnSprintRelease", sprint, "Disable");
+			fly.flyButton = HudButton("btnFly", fly, "Activate").gameObject;
+			Button land = HudButton("btnLand", fly, "Deactivate", null, false);
+			fly.landButton = land.gameObject;
 			RectTransform controls = SceneKit.Rect("FlyControls", hud, -500, -250, 200, 100, false);
 			fly.controls = controls.gameObject;
-			Landing(Btn("btnUp", controls, fly, "Up", true), fly);
-			Landing(Btn("btnUpRelease", controls, fly, "Up", false), fly);
+			Btn("btnUp", controls, fly, "Up", true);
+			Btn("btnUpRelease", controls, fly, "Up", false);
 			health.statBar = Gauge("HealthBar", hud, 300);
 			satiety.statBar = Gauge("SatietyBar", hud, 270);
 			endurance.statBar = Gauge("EnduranceBar", hud, 240);
@@ -284,9 +285,9 @@ namespace Host
 			// Start-up helpers: world init, level loading, ads.
 			WorldInit init = Add<WorldInit>(Go("WorldInit"));
 			init.prefabs = new[] { SceneKit.Prefab(Solid("Clouds", null, new Vector3(0, 30, 0), new Vector3(40, 1, 40), "Clouds")) };
-			GameObject checker = Go("PerfomanceChecker");
-			Add<PerfomanceChecker>(checker);
-			init.dontDestroyOnLoadPrefabs = new[] { SceneKit.Prefab(checker) };
+			if (checker == null)	// one asset for every load, as WorldInit remembers the prefabs it spawned
+				Add<PerfomanceChecker>(checker = SceneKit.Prefab(Go("PerfomanceChecker")));
+			init.dontDestroyOnLoadPrefabs = new[] { checker };
 			init.randomSpawn = new[] { SceneKit.Prefab(Go("WeatherSunny")), SceneKit.Prefab(Go("WeatherRain")) };
 
 			GameObject loadingCanvas = SceneKit.Canvas("LoadingCanvas");
@@ -313,7 +314,7 @@ namespace Host
 			s.Append(" eating " + (eat.food != null ? eat.food.name + " " + V(eat.food.progress) : "-") + (eat.isEating ? "+" : ""));
 			Food target = (Food)typeof(GrabAbility).GetField("food", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(grab);
 			s.Append(" grab " + (target != null ? target.name : "-") + " mouth " + (grab.foodInMouth != null ? grab.foodInMouth.name : "-") + " allies " + player.GetAbility<GetAllysAbility>().allies.Count);
-			s.Append(" young " + player.GetAbility<MakeChildAbility>().childsCount + " fly " + (player.rb.useGravity ? "off" : "on") + " reach:");
+			s.Append(" young " + player.GetAbility<MakeChildAbility>().childsCount + " sprint " + (player.GetAbility<SprintAbility>().sprintActive ? "on" : "off") + " fly " + (player.rb.useGravity ? "off" : "on") + " reach:");
 			foreach (GameObject go in player.GetComponentInChildren<PlayerTriggerCollider>().collidedObjects)
 				if (go != null && go.layer != GroundLayer && go.GetComponent<PlayerTriggerCollider>() == null)
 					s.Append(" " + go.name);
@@ -340,8 +341,8 @@ namespace Host
 					s.Append(" chasing");
 				if (ally != null && ally.isAlly)
 					s.Append(" follows");
-				if (a.GetAbility<ChildAbility>() != null && a.GetAbility<ChildAbility>().grown)
-					s.Append(" grown");
+				if (a.transform.localScale.x != 1)
+					s.Append(" scale " + V(a.transform.localScale.x));
 				s.Append(" skin " + (skin != null ? skin.selected.ToString() : "-"));
 				if (a.mapMark != null)
 					s.Append(" mark " + Colour(a.mapMark.GetComponentInChildren<Renderer>().sharedMaterial.color));
@@ -350,19 +351,31 @@ namespace Host
 			foreach (Food f in Object.FindObjectsOfType<Food>())
 				if (f.GetComponent<Animal>() == null)
 					o.WriteLine("food " + f.name + " " + f.transform.position + " " + f.tag + " size " + V(f.size) + " progress " + V(f.progress) + (f.infinite ? " infinite" : ""));
+			System.Reflection.FieldInfo spawned = typeof(GamePrefabs.GameItem).GetField("spawned", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+			foreach (GamePrefabs.GameItem item in GamePrefabs.Instance.items)
+			{
+				System.Collections.IList list = (System.Collections.IList)spawned.GetValue(item);
+				if (list != null && list.Count > 0)
+					o.WriteLine("spawner " + item.name + " " + list.Count + " spawned, checks the one at " + ((GamePrefabs.GameItem.Spawned)list[0]).point.position);
+			}
 			PinchZoom pinch = Object.FindObjectOfType<PinchZoom>();
 			ScrollViewHelper scroll = Object.FindObjectOfType<ScrollViewHelper>();
-			s = new StringBuilder("world time " + V(Time.time) + " physics step " + V(Time.fixedDeltaTime));
+			s = new StringBuilder("world time " + V(Time.time) + " physics step " + V(Time.fixedDeltaTime) + " ground " + GameObject.Find("Ground").GetComponent<Renderer>().sharedMaterial.name);
 			if (pinch != null)
 				s.Append(" map zoom " + V(pinch.transform.localScale.x) + (pinch.scrollRect.enabled ? "" : " pinching"));
 			if (scroll != null)
 				s.Append(" skins scroll " + V(scroll.scrollRect.horizontalNormalizedPosition));
-			foreach (string name in new[] { "LevelBase(Clone)", "Lake(Clone)", "Clouds(Clone)", "WeatherSunny(Clone)", "WeatherRain(Clone)", "PerfomanceChecker(Clone)" })
+			foreach (string name in new[] { "LevelBase(Clone)", "Lake(Clone)", "Clouds(Clone)", "WeatherSunny(Clone)", "WeatherRain(Clone)" })
 			{
 				GameObject go = GameObject.Find(name);
 				if (go != null)
-					s.Append(" " + name.Replace("(Clone)", "") + (go.transform.childCount > 0 ? "[" + go.transform.GetChild(0).childCount + "+" + go.transform.GetChild(go.transform.childCount - 1).childCount + "]" : ""));
+					s.Append(" " + name.Replace("(Clone)", "") + (go.transform.childCount > 0 ? "[" + go.transform.childCount + " parts, last " + go.transform.GetChild(go.transform.childCount - 1).childCount + "]" : ""));
 			}
+			o.WriteLine(s.Append(" checkers " + Object.FindObjectsOfType<PerfomanceChecker>().Length));
+			s = new StringBuilder("sounds");
+			foreach (AudioSource source in Object.FindObjectsOfType<AudioSource>())
+				if (source.played.Count > 0)
+					s.Append(" " + source.name + (source.isPlaying ? "+" : "") + " " + source.played[source.played.Count - 1]);
 			o.WriteLine(s);
 		}
 
@@ -376,8 +389,10 @@ namespace Host
 			return f.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture);
 		}
 
-		// Shop: skins tab (SkinsShop from a template item) and abilities tab (levels per skin, one buyable).
-		static RectTransform BuildShop(Transform g, GameManager gm, Image skinIcon, Ability[] levelled, Ability buyable)
+		// Shop: skins tab (SkinsShop from a template item) and abilities tab (levels per skin, one buyable). The skin
+		// ability is also the buyable one: no script buys a BuyableAbility, and it is the only ability whose staying
+		// off blocks nothing (SkinsShop still sets its materials).
+		static RectTransform BuildShop(Transform g, GameManager gm, Image skinIcon, Ability[] levelled, CustomizeMaterialAbility skin)
 		{
 			RectTransform shop = Panel("ShopPanel", g, false);
 			ShopController controller = Add<ShopController>(shop.gameObject);
@@ -395,8 +410,8 @@ namespace Host
 			RectTransform skinsTab = Panel("SkinsTab", shop, false);
 			SkinsShop skins = Add<SkinsShop>(skinsTab.gameObject);
 			skins.mainShop = true;
-			skins.customize = (CustomizeAbillity)buyable;
-			skins.customizeName = buyable.GetType().FullName;
+			skins.customize = skin;
+			skins.customizeName = skin.GetType().FullName;
 			skins.pushSelectedSkinImages = new[] { skinIcon };
 			skins.skins = new[] { Skin("Grey", 0, 0, 3, "The pack's usual coat"), Skin("Brown", 500, 1, 4, "Starts every ability one level up"),
 				Skin("Black", 1000, 2, 5, "Starts every ability two levels up") };
@@ -437,43 +452,43 @@ namespace Host
 				ua.buyButton = Btn("btnUpgrade" + label, entry, ua, "Upgrade").gameObject;
 				ua.bar = Levels(label + "Levels", entry);
 			}
-			// No script buys a BuyableAbility, so its button has nothing wired (as given).
 			RectTransform buy = SceneKit.Rect("BuySkinAbility", abilitiesTab, 300, 250, 600, 45);
 			BuyableAbility ba = Add<BuyableAbility>(buy.gameObject);
-			ba.ability = buyable;
-			ba.abilityTypeName = buyable.GetType().FullName;
+			ba.ability = skin;
+			ba.abilityTypeName = skin.GetType().FullName;
 			ba.price = 2000;
 			ba.priceText = Txt("BuyPrice", buy, "2000");
-			ba.buyButton = Btn("btnBuyAbility", buy, null, null).gameObject;
+			ba.buyButton = Btn("btnBuyAbility", buy, null, null).gameObject;	// nothing to wire it to
 			abilities.buyableAbilities = new[] { ba };
 
 			controller.tabs = new[] { Tab(skinsTab, tabSkins), Tab(abilitiesTab, tabAbilities) };
 			return shop;
 		}
 
-		// A scenery prefab laid out by LoadingManager: ParentManager parts with records of prefab transforms.
+		// Scenery laid out by LoadingManager: ParentManager parts (one frame or more each) of prefab transforms.
 		static GameObject LevelBase()
 		{
-			GameObject tree = Solid("Tree", null, Vector3.zero, new Vector3(1, 4, 1), "Bark");
-			Add<RandomTexture>(tree).materials = Mats("BarkA", "BarkB");
-			GameObject rock = Solid("Rock", null, Vector3.zero, new Vector3(2, 1, 2), "Stone");
-			rock.layer = GroundLayer;
-			Add<BoxCollider>(rock).center = new Vector3(0, 0.5f, 0);
-			Add<RandomTexture>(rock).materials = Mats("StoneA", "StoneB");
+			string[] kinds = { "Tree", "Rock", "Bush", "Log", "Stump", "Fern", "Stone", "Reed", "Flower", "Mushroom", "Boulder", "Shrub" };
 			GameObject root = Go("LevelBase");
-			Part("Trees", root, SceneKit.Prefab(tree), new Vector3(-10, 0, 12), new Vector3(5, 0, 14), new Vector3(20, 0, -12), new Vector3(30, 0, 15));
-			Part("Rocks", root, SceneKit.Prefab(rock), new Vector3(-12, 0, -15), new Vector3(15, 0, -16), new Vector3(35, 0, 16));
+			for (int i = 0; i < kinds.Length; i++)
+			{
+				GameObject prefab = Solid(kinds[i], null, Vector3.zero, new Vector3(1, 1 + i % 3, 1), kinds[i]);
+				Add<RandomTexture>(prefab).materials = Mats(kinds[i] + "A", kinds[i] + "B");
+				if (kinds[i] == "Rock" || kinds[i] == "Stone" || kinds[i] == "Boulder")
+				{
+					prefab.layer = GroundLayer;
+					Add<BoxCollider>(prefab).center = new Vector3(0, 0.5f, 0);
+				}
+				SceneKit.Prefab(prefab);
+				GameObject part = Go(kinds[i] + "s", root.transform);
+				Add<AwakeBatch>(part);
+				ParentManager pm = Add<ParentManager>(part);
+				pm.childsInfo = new ParentManager.ChildInfo[3];
+				for (int j = 0; j < 3; j++)
+					pm.childsInfo[j] = new ParentManager.ChildInfo { prefab = prefab.transform, position = new Vector3(-40 + 7 * i + 2 * j, 0, (j % 2 == 0 ? 1 : -1) * (12 + 3 * j)),
+						rotation = Quaternion.identity, scale = Vector3.one };
+			}
 			return SceneKit.Prefab(root);
-		}
-
-		static void Part(string name, GameObject root, GameObject prefab, params Vector3[] positions)
-		{
-			GameObject part = Go(name, root.transform);
-			Add<AwakeBatch>(part);
-			ParentManager pm = Add<ParentManager>(part);
-			pm.childsInfo = new ParentManager.ChildInfo[positions.Length];
-			for (int i = 0; i < positions.Length; i++)
-				pm.childsInfo[i] = new ParentManager.ChildInfo { prefab = prefab.transform, position = positions[i], rotation = Quaternion.identity, scale = Vector3.one };
 		}
 
 		// Root with Rigidbody, body box, a model child with Animator and renderer, audio, and a trigger child.
@@ -517,7 +532,15 @@ namespace Host
 			Loop(Ab<Health>(bot, "Health"), RT.None, 0).maxValue = kind == Kind.Boss ? 150 : kind == Kind.Predator ? 60 : kind == Kind.Neutral ? 50 : 30;
 			Loop(Ab<PeacefulAbility>(bot, "Peaceful"), RT.TimedDelay, ally ? 0.5f : 3).standPossibility = stand;	// females soon stand still
 			if (kind == Kind.Predator || kind == Kind.Neutral || kind == Kind.Boss)
-				Loop(Ab<AgressiveAbility>(bot, "Agressive"), RT.TimedDelay, 0.5f).triggerCollider = trigger;
+			{
+				AgressiveAbility agressive = Loop(Ab<AgressiveAbility>(bot, "Agressive"), RT.TimedDelay, 0.5f);
+				agressive.triggerCollider = trigger;
+				if (kind == Kind.Boss)
+				{
+					agressive.agressiveRadius = 8;	// a boss guards its spot
+					agressive.letItGoRadius = 15;
+				}
+			}
 			if (kind != Kind.Peaceful)
 			{
 				AttackAbility attack = Ab<AttackAbility>(bot, "Attack");
@@ -635,13 +658,6 @@ namespace Host
 		{
 			Btn("btnRestart", panel, gm, "ButtonRestart");
 			Btn("btnMainMenu", panel, gm, "ButtonMainMenu");
-		}
-
-		// The fly controls also send FlyAbility its CheckLandButtons message (GameObject.SendMessage wired in the editor).
-		static GameObject Landing(Button button, FlyAbility fly)
-		{
-			button.onClick.AddPersistentListener(fly.gameObject, "SendMessage", "CheckLandButtons");
-			return button.gameObject;
 		}
 
 		static void Cooldown(Button button, float seconds)

@@ -204,6 +204,7 @@ namespace Host
 				o.WriteLine(s);
 			}
 			MenuScene.Look(o);
+			GameScene.Look(o);
 			DemoScene.Look(o);
 		}
 

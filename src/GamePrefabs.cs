@@ -112,6 +112,7 @@ public class GamePrefabs : MonoBehaviour
 				// slot.
 				--checkIndex;
 			}
+			++checkIndex;
 		}
 	}
 

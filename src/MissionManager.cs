@@ -97,6 +97,7 @@ public class MissionManager : MonoBehaviour
         }
         missionName.text = _missionName;
         pauseMissionName.text = _missionName;
+        anountKilledText.text = _progress;
         if (missionInfoFadeCoroutine != null)
         {
             StopCoroutine(missionInfoFadeCoroutine);

@@ -321,8 +321,8 @@ namespace Game.Tests
 			Play.Start();
 			Transform food = GameObject.Find("Food").transform;
 			Transform special = GameObject.Find("SpecialFood").transform;
-			Object.Destroy(food.GetChild(0).gameObject);
 			Object.Destroy(food.GetChild(1).gameObject);
+			Object.Destroy(food.GetChild(2).gameObject);
 			Object.Destroy(special.GetChild(0).gameObject);
 			TestKit.Do("wait 0.2");
 			Assert.Equal(4, food.childCount);

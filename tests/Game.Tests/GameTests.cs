@@ -427,6 +427,7 @@ namespace Game.Tests
 		{
 			Play.Start(() => PlayerPrefs.SetInt("MissionsMode", 1));
 			Assert.Equal("Eat 1 times", TestKit.Find<Text>("MissionName").text);
+			Assert.Equal("0/1", TestKit.Find<Text>("KilledText").text);
 			Play.Press("btnEat", 1);
 			TestKit.Do("wait 1");
 			Assert.Equal(50, Gm.scores);
