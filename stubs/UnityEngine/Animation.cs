@@ -89,7 +89,7 @@ namespace UnityEngine
 		private AnimationState current;
 		private readonly List<AnimationState> queue = new List<AnimationState>();
 		private float lastTime;
-		private bool started;
+		private bool autoPlayed;
 
 		public AnimationClip clip
 		{
@@ -227,9 +227,9 @@ namespace UnityEngine
 		private void Advance()
 		{
 			float now = Time.time;
-			if (!started)
+			if (!autoPlayed)
 			{
-				started = true;
+				autoPlayed = true;
 				lastTime = now;
 				if (playAutomatically && current == null && m_Animation != null)
 				{
