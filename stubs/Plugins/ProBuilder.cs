@@ -75,7 +75,6 @@ namespace ProBuilder2.Common
 		public void Refresh()
 		{
 			Mesh mesh = GetComponent<MeshFilter>().sharedMesh;
-			mesh.RecalculateNormals();
 			mesh.RecalculateBounds();
 		}
 

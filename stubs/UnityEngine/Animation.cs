@@ -110,15 +110,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isPlaying
-		{
-			get
-			{
-				Advance();
-				return current != null;
-			}
-		}
-
 		public void AddClip(AnimationClip clip, string newName)
 		{
 			m_Clips.Add(clip);
@@ -176,17 +167,6 @@ namespace UnityEngine
 				}
 			}
 			return s;
-		}
-
-		public void Stop()
-		{
-			Advance();
-			queue.Clear();
-			if (current != null)
-			{
-				current.time = 0f;
-				current = null;
-			}
 		}
 
 		private AnimationState Find(string name)

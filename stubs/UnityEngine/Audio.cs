@@ -6,7 +6,6 @@ namespace UnityEngine
 	public class AudioClip : Object
 	{
 		public int samples;
-		public int channels = 1;
 		public int frequency = 44100;
 
 		public float length
@@ -16,7 +15,7 @@ namespace UnityEngine
 
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
 		{
-			return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+			return new AudioClip { name = name, samples = lengthSamples, frequency = frequency };
 		}
 	}
 
@@ -27,13 +26,10 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1f;
 		public bool loop;
-		public bool mute;
 
 		private readonly List<string> playedLog = new List<string>();
 		private bool playing;
-		private bool paused;
 		private float position;	// play position at realtime 'stamp'
 		private float stamp;
 
@@ -75,7 +71,6 @@ namespace UnityEngine
 			}
 			playedLog.Add("Play " + clip.name);
 			playing = true;
-			paused = false;
 			position = 0f;
 			stamp = Time.realtimeSinceStartup;
 		}
@@ -85,33 +80,6 @@ namespace UnityEngine
 			if (clip != null)
 			{
 				playedLog.Add("PlayOneShot " + clip.name);
-			}
-		}
-
-		public void Stop()
-		{
-			playing = false;
-			paused = false;
-			position = 0f;
-		}
-
-		public void Pause()
-		{
-			Sync();
-			if (playing)
-			{
-				playing = false;
-				paused = true;
-			}
-		}
-
-		public void UnPause()
-		{
-			if (paused)
-			{
-				paused = false;
-				playing = true;
-				stamp = Time.realtimeSinceStartup;
 			}
 		}
 

@@ -32,19 +32,9 @@ namespace UnityEngine
 			set { owner.tag = value; }
 		}
 
-		public bool CompareTag(string tag)
-		{
-			return owner.tag == tag;
-		}
-
 		public T GetComponent<T>()
 		{
 			return owner.GetComponent<T>();
-		}
-
-		public Component GetComponent(Type type)
-		{
-			return owner.GetComponent(type);
 		}
 
 		public T[] GetComponents<T>()
@@ -70,11 +60,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
 			return owner.GetComponentsInChildren<T>(includeInactive);
-		}
-
-		public T GetComponentInParent<T>()
-		{
-			return owner.GetComponentInParent<T>();
 		}
 
 		public void SendMessage(string methodName)
@@ -112,11 +97,6 @@ namespace UnityEngine
 				m_Enabled = value;
 				Runtime.Refresh(owner, this);
 			}
-		}
-
-		public bool isActiveAndEnabled
-		{
-			get { return m_Enabled && owner.activeInHierarchy; }
 		}
 	}
 

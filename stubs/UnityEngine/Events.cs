@@ -8,7 +8,6 @@ using System.Runtime.ExceptionServices;
 namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
-	public delegate void UnityAction<T0>(T0 arg0);
 
 	// One call wired in the editor: a method on target, with an optional fixed argument kept as
 	// an Object (remapped by Instantiate) or as invariant text.
@@ -40,26 +39,6 @@ namespace UnityEngine.Events
 				call.argument = System.Convert.ToString(argument, CultureInfo.InvariantCulture);
 			}
 			m_PersistentCalls.Add(call);
-		}
-
-		public int GetPersistentEventCount()
-		{
-			return m_PersistentCalls.Count;
-		}
-
-		public Object GetPersistentTarget(int index)
-		{
-			return m_PersistentCalls[index].target;
-		}
-
-		public string GetPersistentMethodName(int index)
-		{
-			return m_PersistentCalls[index].methodName;
-		}
-
-		public void RemoveAllListeners()
-		{
-			runtimeCalls = null;
 		}
 
 		protected void AddCall(Delegate call)
@@ -177,23 +156,9 @@ namespace UnityEngine.Events
 	[Serializable]
 	public class UnityEvent<T0> : UnityEventBase
 	{
-		public void AddListener(UnityAction<T0> call)
-		{
-			AddCall(call);
-		}
-
-		public void RemoveListener(UnityAction<T0> call)
-		{
-			RemoveCall(call);
-		}
-
 		public void Invoke(T0 arg0)
 		{
 			InvokePersistent(arg0, true);
-			foreach (Delegate d in RuntimeCalls())
-			{
-				((UnityAction<T0>)d)(arg0);
-			}
 		}
 	}
 }

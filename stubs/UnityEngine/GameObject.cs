@@ -13,10 +13,6 @@ namespace UnityEngine
 		public string tag { get; set; } = "Untagged";
 		public int layer { get; set; }
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string name) : this(name, false)
 		{
 		}
@@ -39,11 +35,6 @@ namespace UnityEngine
 		public Transform transform
 		{
 			get { return transformField; }
-		}
-
-		public GameObject gameObject
-		{
-			get { return this; }
 		}
 
 		public bool activeSelf
@@ -93,9 +84,8 @@ namespace UnityEngine
 			if (type == typeof(Transform))
 				return transformField;
 			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type need in new Type[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-					if (need != null && !need.IsAbstract && GetComponent(need) == null)
-						AddComponent(need);
+				if (!req.m_Type0.IsAbstract && GetComponent(req.m_Type0) == null)
+					AddComponent(req.m_Type0);
 			Component c = AddComponentRaw(type);
 			Runtime.Refresh(this, c);
 			return c;
@@ -167,14 +157,6 @@ namespace UnityEngine
 			if (includeInactive || activeInHierarchy)
 				Collect(list, includeInactive, false);
 			return list.ToArray();
-		}
-
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = transformField; (object)t != null; t = t.parentField)
-				if (t.gameObject.activeInHierarchy && t.gameObject.GetComponent<T>() != null)
-					return t.gameObject.GetComponent<T>();
-			return default(T);
 		}
 
 		// Depth first, the object itself first; stops at the first match when one is set.

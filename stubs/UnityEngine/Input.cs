@@ -23,7 +23,6 @@ namespace UnityEngine
 		static Touch[] current = new Touch[0];
 
 		public static Vector3 mousePosition { get; private set; }
-		public static bool GetMouseButton(int button) { return button == 0 && held; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
 		public static int touchCount { get { return current.Length; } }

@@ -19,12 +19,6 @@ namespace UnityEngine
 			this.height = height;
 		}
 
-		public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y) { }
-
-		public float xMin { get { return x; } }
-		public float yMin { get { return y; } }
-		public float xMax { get { return x + width; } }
-		public float yMax { get { return y + height; } }
 		public Vector2 position { get { return new Vector2(x, y); } }
 		public Vector2 size { get { return new Vector2(width, height); } }
 		public Vector2 center { get { return new Vector2(x + width / 2f, y + height / 2f); } }
@@ -62,60 +56,6 @@ namespace UnityEngine
 
 		public void Encapsulate(Vector3 point) { SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point)); }
 
-		public void Encapsulate(Bounds bounds)
-		{
-			Encapsulate(bounds.min);
-			Encapsulate(bounds.max);
-		}
-
-		public bool Contains(Vector3 p)
-		{
-			Vector3 a = min, b = max;
-			return p.x >= a.x && p.x <= b.x && p.y >= a.y && p.y <= b.y && p.z >= a.z && p.z <= b.z;
-		}
-
-		public bool Intersects(Bounds o)
-		{
-			Vector3 a = min, b = max, c = o.min, d = o.max;
-			return a.x <= d.x && b.x >= c.x && a.y <= d.y && b.y >= c.y && a.z <= d.z && b.z >= c.z;
-		}
-
-		public Vector3 ClosestPoint(Vector3 point) { return Vector3.Min(Vector3.Max(point, min), max); }
-		public float SqrDistance(Vector3 point) { return (ClosestPoint(point) - point).sqrMagnitude; }
-
-		public bool IntersectRay(Ray ray)
-		{
-			float d;
-			return IntersectRay(ray, out d);
-		}
-
-		// Slab test; distance is where the ray enters (negative when the origin is inside).
-		public bool IntersectRay(Ray ray, out float distance)
-		{
-			float near = float.NegativeInfinity, far = float.PositiveInfinity;
-			Vector3 o = ray.origin, dir = ray.direction, a = min, b = max;
-			for (int i = 0; i < 3; i++)
-			{
-				float oi = i == 0 ? o.x : i == 1 ? o.y : o.z, di = i == 0 ? dir.x : i == 1 ? dir.y : dir.z;
-				float lo = i == 0 ? a.x : i == 1 ? a.y : a.z, hi = i == 0 ? b.x : i == 1 ? b.y : b.z;
-				if (Math.Abs(di) < 1e-12f)
-				{
-					if (oi < lo || oi > hi)
-					{
-						distance = 0f;
-						return false;
-					}
-					continue;
-				}
-				float t1 = (lo - oi) / di, t2 = (hi - oi) / di;
-				near = Math.Max(near, Math.Min(t1, t2));
-				far = Math.Min(far, Math.Max(t1, t2));
-			}
-			bool hit = far >= near && far >= 0f;
-			distance = hit ? near : 0f;
-			return hit;
-		}
-
 		public override string ToString() { return "Center: " + m_Center + ", Extents: " + m_Extents; }
 	}
 
@@ -132,17 +72,14 @@ namespace UnityEngine
 
 		public Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
 		public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
-		public Vector3 GetPoint(float distance) { return m_Origin + m_Direction * distance; }
 		public override string ToString() { return "Origin: " + m_Origin + ", Dir: " + m_Direction; }
 	}
 
 	public struct RaycastHit
 	{
-		public Vector3 point { get; internal set; }
 		public Vector3 normal { get; internal set; }
 		public float distance { get; internal set; }
 		public Collider collider { get; internal set; }
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 
 	[Serializable]
@@ -168,23 +105,9 @@ namespace UnityEngine
 			return m;
 		}
 
-		public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? names[layer] ?? "" : ""; }
-
 		public static int NameToLayer(string layerName)
 		{
 			return string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(names, layerName);
-		}
-
-		public static int GetMask(params string[] layerNames)
-		{
-			int mask = 0;
-			foreach (string n in layerNames)
-			{
-				int l = NameToLayer(n);
-				if (l >= 0)
-					mask |= 1 << l;
-			}
-			return mask;
 		}
 
 		internal static void SetLayerName(int layer, string name) { names[layer] = name; }
@@ -232,15 +155,13 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)]
 	public class HeaderAttribute : Attribute
 	{
-		public readonly string header;
-		public HeaderAttribute(string header) { this.header = header; }
+		public HeaderAttribute(string header) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public class TooltipAttribute : Attribute
 	{
-		public readonly string tooltip;
-		public TooltipAttribute(string tooltip) { this.tooltip = tooltip; }
+		public TooltipAttribute(string tooltip) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
@@ -257,8 +178,6 @@ namespace UnityEngine
 	public sealed class RequireComponent : Attribute
 	{
 		public Type m_Type0;
-		public Type m_Type1;
-		public Type m_Type2;
 
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
 	}

@@ -20,11 +20,6 @@ namespace UnityEngine
 			set { objectName = value; }
 		}
 
-		public int GetInstanceID()
-		{
-			return instanceId;
-		}
-
 		static bool IsNull(Object o)
 		{
 			return (object)o == null || o.destroyed;
@@ -68,16 +63,6 @@ namespace UnityEngine
 			return Cloner.Clone(original, null, false, null, null);
 		}
 
-		public static Object Instantiate(Object original, Transform parent)
-		{
-			return Cloner.Clone(original, parent, true, null, null);
-		}
-
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-		{
-			return Cloner.Clone(original, parent, true, null, null, instantiateInWorldSpace);
-		}
-
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
 			return Cloner.Clone(original, null, false, position, rotation);
@@ -91,11 +76,6 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original) where T : Object
 		{
 			return (T)Instantiate((Object)original);
-		}
-
-		public static T Instantiate<T>(T original, Transform parent) where T : Object
-		{
-			return (T)Instantiate((Object)original, parent);
 		}
 
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
@@ -165,7 +145,7 @@ namespace UnityEngine
 	{
 		static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
 
-		internal static Object Clone(Object original, Transform parent, bool setParent, Vector3? position, Quaternion? rotation, bool worldSpace = false)
+		internal static Object Clone(Object original, Transform parent, bool setParent, Vector3? position, Quaternion? rotation)
 		{
 			if ((object)original == null)
 				throw new ArgumentException("The Object you want to instantiate is null.");
@@ -185,14 +165,7 @@ namespace UnityEngine
 			root.name = src.name + "(Clone)";
 			Transform t = root.transform;
 			if (setParent && (object)parent != null)
-			{
 				t.SetParentRaw(parent);
-				if (worldSpace)
-				{
-					t.position = src.transform.position;
-					t.rotation = src.transform.rotation;
-				}
-			}
 			else if (position == null && (object)src.transform.parent != null)
 			{
 				t.position = src.transform.position;

@@ -231,7 +231,6 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public const int AllLayers = -1;
 		public const int DefaultRaycastLayers = ~(1 << 2);
 		public const float Gravity = -9.81f;
 		static Dictionary<long, Collider[]> pairs = new Dictionary<long, Collider[]>();
@@ -398,7 +397,6 @@ namespace UnityEngine
 				{
 					found = true;
 					hitInfo.distance = t;
-					hitInfo.point = ray.origin + ray.direction * t;
 					hitInfo.normal = n;
 					hitInfo.collider = b.c;
 				}
@@ -428,7 +426,6 @@ namespace UnityEngine
 				}
 				RaycastHit hit = new RaycastHit();
 				hit.distance = t;
-				hit.point = Vector3.Min(Vector3.Max(origin + dir * t, b.min), b.max);
 				hit.normal = n;
 				hit.collider = b.c;
 				hits.Add(hit);

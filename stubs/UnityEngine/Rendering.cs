@@ -36,8 +36,6 @@ namespace UnityEngine
 	public class Mesh : Object
 	{
 		private Vector3[] m_Vertices = new Vector3[0];
-		private Vector3[] m_Normals = new Vector3[0];
-		private Vector2[] m_Uv = new Vector2[0];
 		private Color[] m_Colors = new Color[0];
 		private int[] m_Triangles = new int[0];
 
@@ -52,18 +50,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Vector3[] normals
-		{
-			get { return (Vector3[])m_Normals.Clone(); }
-			set { m_Normals = (Vector3[])value.Clone(); }
-		}
-
-		public Vector2[] uv
-		{
-			get { return (Vector2[])m_Uv.Clone(); }
-			set { m_Uv = (Vector2[])value.Clone(); }
-		}
-
 		public Color[] colors
 		{
 			get { return (Color[])m_Colors.Clone(); }
@@ -76,22 +62,7 @@ namespace UnityEngine
 			set { m_Triangles = (int[])value.Clone(); }
 		}
 
-		public int vertexCount
-		{
-			get { return m_Vertices.Length; }
-		}
-
 		public Bounds bounds { get; set; }
-
-		public void Clear()
-		{
-			m_Vertices = new Vector3[0];
-			m_Normals = new Vector3[0];
-			m_Uv = new Vector2[0];
-			m_Colors = new Color[0];
-			m_Triangles = new int[0];
-			bounds = new Bounds();
-		}
 
 		public void RecalculateBounds()
 		{
@@ -106,25 +77,6 @@ namespace UnityEngine
 				b.Encapsulate(v);
 			}
 			bounds = b;
-		}
-
-		// Each vertex gets the normalized sum of the normals of the triangles that use it.
-		public void RecalculateNormals()
-		{
-			Vector3[] n = new Vector3[m_Vertices.Length];
-			for (int i = 0; i + 2 < m_Triangles.Length; i += 3)
-			{
-				int a = m_Triangles[i], b = m_Triangles[i + 1], c = m_Triangles[i + 2];
-				Vector3 face = Vector3.Cross(m_Vertices[b] - m_Vertices[a], m_Vertices[c] - m_Vertices[a]);
-				n[a] += face;
-				n[b] += face;
-				n[c] += face;
-			}
-			for (int i = 0; i < n.Length; i++)
-			{
-				n[i] = n[i].normalized;
-			}
-			m_Normals = n;
 		}
 	}
 
@@ -142,7 +94,6 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		public bool enabled = true;
 		[SerializeField] private Material m_Material;
 		private bool instanced;
 
@@ -203,8 +154,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float fieldOfView = 60f;
-		public bool orthographic;
-		public float orthographicSize = 5f;
 
 		public int pixelWidth
 		{

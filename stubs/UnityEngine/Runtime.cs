@@ -274,11 +274,6 @@ namespace UnityEngine
 			get { return Runtime.inFixed ? Runtime.fixedDeltaTime : Runtime.deltaTime; }
 		}
 
-		public static float fixedTime
-		{
-			get { return (float)Runtime.fixedTime; }
-		}
-
 		public static float fixedDeltaTime
 		{
 			get { return Runtime.fixedDeltaTime; }
@@ -294,11 +289,6 @@ namespace UnityEngine
 		public static float unscaledDeltaTime
 		{
 			get { return Runtime.unscaledDeltaTime; }
-		}
-
-		public static float unscaledTime
-		{
-			get { return (float)Runtime.unscaledTime; }
 		}
 
 		public static float realtimeSinceStartup

@@ -31,16 +31,6 @@ namespace UnityEngine
 			pixels = new Color[width * height];
 		}
 
-		public Color GetPixel(int x, int y)
-		{
-			return pixels[Index(x, y)];
-		}
-
-		public void SetPixel(int x, int y, Color color)
-		{
-			pixels[Index(x, y)] = color;
-		}
-
 		public Color[] GetPixels()
 		{
 			return (Color[])pixels.Clone();
@@ -54,27 +44,16 @@ namespace UnityEngine
 		public void Apply()
 		{
 		}
-
-		// Coordinates outside the texture are clamped to its edge.
-		private int Index(int x, int y)
-		{
-			x = Mathf.Clamp(x, 0, m_Width - 1);
-			y = Mathf.Clamp(y, 0, m_Height - 1);
-			return y * m_Width + x;
-		}
 	}
 
 	public class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
 		public Rect rect { get; private set; }
-		public Vector2 pivot { get; private set; }
-		public float pixelsPerUnit { get; private set; }
 
 		// The sprite takes the texture's name, so the host can tell placeholders apart.
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
 		{
-			return new Sprite { name = texture != null ? texture.name : "", texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit };
+			return new Sprite { name = texture != null ? texture.name : "", rect = rect };
 		}
 	}
 
@@ -90,11 +69,6 @@ namespace UnityEngine
 			Object asset = (Object)Activator.CreateInstance(type);
 			asset.name = path;
 			return asset;
-		}
-
-		public static T GetBuiltinResource<T>(string path) where T : Object
-		{
-			return (T)GetBuiltinResource(typeof(T), path);
 		}
 	}
 }

@@ -143,12 +143,6 @@ namespace UnityEngine
 			set { rotation = Quaternion.Euler(value); }
 		}
 
-		public Vector3 localEulerAngles
-		{
-			get { return m_LocalRotation.eulerAngles; }
-			set { m_LocalRotation = Quaternion.Euler(value); }
-		}
-
 		public Vector3 forward
 		{
 			get { return rotation * Vector3.forward; }
@@ -175,11 +169,6 @@ namespace UnityEngine
 			Vector3 local = (object)parentField == null ? p : parentField.InverseTransformPoint(p);
 			Vector3 v = Quaternion.Inverse(m_LocalRotation) * (local - m_LocalPosition);
 			return new Vector3(Div(v.x, m_LocalScale.x), Div(v.y, m_LocalScale.y), Div(v.z, m_LocalScale.z));
-		}
-
-		public void LookAt(Transform target)
-		{
-			LookAt(target.position, Vector3.up);
 		}
 
 		public void LookAt(Transform target, Vector3 worldUp)
@@ -228,12 +217,6 @@ namespace UnityEngine
 		{
 			get { return m_SizeDelta; }
 			set { m_SizeDelta = value; }
-		}
-
-		public Vector2 pivot
-		{
-			get { return m_Pivot; }
-			set { Vector2 a = anchoredPosition; m_Pivot = value; anchoredPosition = a; }
 		}
 
 		// localPosition is stored; anchoredPosition is it measured from the anchor reference point in the parent rect.

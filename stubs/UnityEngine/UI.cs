@@ -24,10 +24,6 @@ namespace UnityEngine.EventSystems
 {
 	public abstract class UIBehaviour : MonoBehaviour
 	{
-		public virtual bool IsActive()
-		{
-			return enabled && gameObject.activeInHierarchy;
-		}
 	}
 
 	public class EventSystem : UIBehaviour
@@ -44,31 +40,6 @@ namespace UnityEngine.EventSystems
 
 	public abstract class BaseRaycaster : UIBehaviour
 	{
-	}
-
-	public class BaseEventData
-	{
-		public BaseEventData(EventSystem eventSystem)
-		{
-		}
-	}
-
-	public class PointerEventData : BaseEventData
-	{
-		public Vector2 position;
-
-		public PointerEventData(EventSystem eventSystem) : base(eventSystem)
-		{
-		}
-	}
-
-	public interface IEventSystemHandler
-	{
-	}
-
-	public interface IPointerClickHandler : IEventSystemHandler
-	{
-		void OnPointerClick(PointerEventData eventData);
 	}
 }
 
@@ -118,14 +89,9 @@ namespace UnityEngine.UI
 			get { return targetGraphic as Image; }
 			set { targetGraphic = value; }
 		}
-
-		public virtual bool IsInteractable()
-		{
-			return interactable;
-		}
 	}
 
-	public class Button : Selectable, IPointerClickHandler
+	public class Button : Selectable
 	{
 		[Serializable]
 		public class ButtonClickedEvent : UnityEvent
@@ -133,15 +99,6 @@ namespace UnityEngine.UI
 		}
 
 		public ButtonClickedEvent onClick = new ButtonClickedEvent();
-
-		// A press: runs onClick only while the button is active, enabled and interactable.
-		public virtual void OnPointerClick(PointerEventData eventData)
-		{
-			if (IsActive() && IsInteractable())
-			{
-				onClick.Invoke();
-			}
-		}
 	}
 
 	public class Slider : Selectable
@@ -184,7 +141,6 @@ namespace UnityEngine.UI
 
 	public class GridLayoutGroup : LayoutGroup
 	{
-		public Vector2 cellSize = new Vector2(100f, 100f);
 		public int constraintCount = 2;
 	}
 

@@ -18,25 +18,11 @@ namespace UnityEngine
 
 		public static Vector2 zero { get { return new Vector2(0f, 0f); } }
 		public static Vector2 one { get { return new Vector2(1f, 1f); } }
-		public float sqrMagnitude { get { return x * x + y * y; } }
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
-		public Vector2 normalized
-		{
-			get
-			{
-				float m = magnitude;
-				return m > 1e-5f ? this / m : zero;
-			}
-		}
 
-		public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
 		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-		public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
 		public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
-		public static Vector2 operator *(float d, Vector2 a) { return new Vector2(a.x * d, a.y * d); }
 		public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
-		public static bool operator ==(Vector2 a, Vector2 b) { return (a - b).sqrMagnitude < 1e-10f; }
-		public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
 		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
 		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
 
@@ -58,8 +44,6 @@ namespace UnityEngine
 			this.y = y;
 			this.z = z;
 		}
-
-		public Vector3(float x, float y) : this(x, y, 0f) { }
 
 		public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
 		public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
@@ -230,8 +214,6 @@ namespace UnityEngine
 			return m < 1e-6f ? identity : new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
 		}
 
-		public Quaternion normalized { get { return Normalize(this); } }
-
 		public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
 
 		public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
@@ -269,8 +251,6 @@ namespace UnityEngine
 		}
 
 		public static Vector3 operator *(Quaternion q, Vector3 v) { return Matrix4x4.Rotate(q).MultiplyVector(v); }
-		public static bool operator ==(Quaternion a, Quaternion b) { return Dot(a, b) > 1f - 1e-6f; }
-		public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
 
 		public override bool Equals(object other)
 		{
@@ -318,8 +298,6 @@ namespace UnityEngine
 				}
 			}
 		}
-
-		public static Matrix4x4 zero { get { return new Matrix4x4(); } }
 
 		public static Matrix4x4 identity
 		{
@@ -385,50 +363,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Matrix4x4 inverse
-		{
-			get
-			{
-				// Gauss-Jordan elimination with partial pivoting; a singular matrix gives zero, as in Unity.
-				double[,] a = new double[4, 8];
-				for (int r = 0; r < 4; r++)
-				{
-					for (int c = 0; c < 4; c++)
-						a[r, c] = this[r, c];
-					a[r, r + 4] = 1.0;
-				}
-				for (int c = 0; c < 4; c++)
-				{
-					int p = c;
-					for (int r = c + 1; r < 4; r++)
-						if (Math.Abs(a[r, c]) > Math.Abs(a[p, c]))
-							p = r;
-					if (Math.Abs(a[p, c]) < 1e-12)
-						return zero;
-					for (int k = 0; k < 8; k++)
-					{
-						double tmp = a[c, k]; a[c, k] = a[p, k]; a[p, k] = tmp;
-					}
-					double d = a[c, c];
-					for (int k = 0; k < 8; k++)
-						a[c, k] /= d;
-					for (int r = 0; r < 4; r++)
-					{
-						if (r == c || a[r, c] == 0.0)
-							continue;
-						double f = a[r, c];
-						for (int k = 0; k < 8; k++)
-							a[r, k] -= f * a[c, k];
-					}
-				}
-				Matrix4x4 m = new Matrix4x4();
-				for (int r = 0; r < 4; r++)
-					for (int c = 0; c < 4; c++)
-						m[r, c] = (float)a[r, c + 4];
-				return m;
-			}
-		}
-
 		public Vector3 MultiplyPoint(Vector3 p)
 		{
 			float w = m30 * p.x + m31 * p.y + m32 * p.z + m33;
@@ -475,41 +409,23 @@ namespace UnityEngine
 
 	public static class Mathf
 	{
-		public const float PI = (float)Math.PI;
 		public const float Infinity = float.PositiveInfinity;
 		public const float Deg2Rad = (float)Math.PI / 180f;
 		public const float Rad2Deg = 180f / (float)Math.PI;
-		public static readonly float Epsilon = float.Epsilon;
 
-		public static float Sin(float f) { return (float)Math.Sin(f); }
-		public static float Cos(float f) { return (float)Math.Cos(f); }
 		public static float Tan(float f) { return (float)Math.Tan(f); }
-		public static float Acos(float f) { return (float)Math.Acos(f); }
-		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
 		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
 		public static float Abs(float f) { return Math.Abs(f); }
-		public static int Abs(int value) { return Math.Abs(value); }
 		public static float Min(float a, float b) { return a < b ? a : b; }
-		public static int Min(int a, int b) { return a < b ? a : b; }
 		public static float Max(float a, float b) { return a > b ? a : b; }
-		public static int Max(int a, int b) { return a > b ? a : b; }
 		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
-		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
-		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
-		public static int RoundToInt(float f) { return (int)Math.Round(f); }
 		public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
-		public static int Clamp(int value, int min, int max) { return value < min ? min : value > max ? max : value; }
 		public static float Clamp01(float value) { return value < 0f ? 0f : value > 1f ? 1f : value; }
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 
 		public static float MoveTowards(float current, float target, float maxDelta)
 		{
 			return Math.Abs(target - current) <= maxDelta ? target : current + Sign(target - current) * maxDelta;
-		}
-
-		public static bool Approximately(float a, float b)
-		{
-			return Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
 		}
 
 		// Classic 2D gradient noise, roughly in [0, 1], 0.5 at integer points; the same for the same input.
@@ -560,16 +476,12 @@ namespace UnityEngine
 			this.a = a;
 		}
 
-		public Color(float r, float g, float b) : this(r, g, b, 1f) { }
-
 		public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
 		public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
 		public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
 		public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
 		public static Color blue { get { return new Color(0f, 0f, 1f, 1f); } }
 		public static Color yellow { get { return new Color(1f, 0.92156863f, 0.015686275f, 1f); } }
-		public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
-		public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
 
 		public static bool operator ==(Color x, Color y)
 		{

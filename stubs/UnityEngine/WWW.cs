@@ -9,12 +9,6 @@ namespace UnityEngine
 {
 	public class WWWForm
 	{
-		internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
-
-		public void AddField(string fieldName, string value)
-		{
-			fields.Add(new KeyValuePair<string, string>(fieldName, value));
-		}
 	}
 
 	// The request starts in the constructor. The first look at isDone, text, error or keepWaiting
@@ -82,7 +76,7 @@ namespace UnityEngine
 		{
 			try
 			{
-				using (HttpResponseMessage response = form == null ? await client.GetAsync(url) : await client.PostAsync(url, new FormUrlEncodedContent(form.fields)))
+				using (HttpResponseMessage response = form == null ? await client.GetAsync(url) : await client.PostAsync(url, new FormUrlEncodedContent(new Dictionary<string, string>())))
 				{
 					m_Bytes = await response.Content.ReadAsByteArrayAsync();
 					if (!response.IsSuccessStatusCode)
