@@ -29,7 +29,6 @@ namespace MIConvexHull
 			double eps = 1e-9 * scale;
 
 			var faces = new List<TFace>();
-			var offsets = new List<double>();
 			var used = new bool[n];
 			var idx = new int[d];
 			for (int t = 0; t < d; t++)
@@ -74,12 +73,10 @@ namespace MIConvexHull
 							offset = -offset;
 							(verts[0], verts[1]) = (verts[1], verts[0]);
 						}
-						// With more than d points on one hyperplane (not general position), keep that plane once.
-						bool duplicate = onPlane && faces.Where((f, k) => Math.Abs(offsets[k] - offset) <= eps && Dot(f.Normal, normal) > 1 - 1e-9).Any();
-						if (!duplicate)
+						// With more than d points on one hyperplane (not general position), keep only the faces that together cover that plane.
+						if (!onPlane || Covers(p, idx, normal, offset, eps, scale))
 						{
 							faces.Add(new TFace { Vertices = verts.Select(i => data[i]).ToArray(), Normal = normal });
-							offsets.Add(offset);
 							foreach (int i in verts)
 								used[i] = true;
 						}
@@ -101,6 +98,35 @@ namespace MIConvexHull
 				Points = data.Where((v, i) => used[i]).ToList(),
 				Faces = faces
 			};
+		}
+
+		// A face on a plane that holds more points: in 2D the segment between the line's two end points; in 3D a triangle of
+		// the fan from the plane's lowest point (lexicographically, so a corner) to an edge of the plane's polygon.
+		static bool Covers(double[][] p, int[] idx, double[] normal, double offset, double eps, double scale)
+		{
+			var plane = Enumerable.Range(0, p.Length).Where(i => Math.Abs(Dot(normal, p[i]) - offset) <= eps).ToList();
+			var edge = idx.ToList();
+			var across = new double[normal.Length];
+			if (normal.Length == 3)
+			{
+				int low = plane.OrderBy(i => p[i][0]).ThenBy(i => p[i][1]).ThenBy(i => p[i][2]).First();
+				if (!edge.Remove(low))
+					return false;
+				double[] u = Diff(p[edge[1]], p[edge[0]]);
+				across = new[] { normal[1] * u[2] - normal[2] * u[1], normal[2] * u[0] - normal[0] * u[2], normal[0] * u[1] - normal[1] * u[0] };
+				if (Dot(across, Diff(p[low], p[edge[0]])) < 0)
+					across = across.Select(x => -x).ToArray();
+			}
+			// Every point of the plane lies on the lowest point's side of the edge, or on the edge between its ends.
+			double[] a = p[edge[0]], b = p[edge[1]], ab = Diff(b, a);
+			double tol = eps * scale;
+			return plane.All(i => Dot(across, Diff(p[i], a)) > tol
+				|| Dot(across, Diff(p[i], a)) >= -tol && Dot(Diff(p[i], a), ab) >= -tol && Dot(Diff(p[i], b), ab) <= tol);
+		}
+
+		static double[] Diff(double[] x, double[] y)
+		{
+			return x.Select((c, k) => c - y[k]).ToArray();
 		}
 
 		static double Dot(double[] x, double[] y)

@@ -61,7 +61,26 @@ namespace Game.Tests
 			foreach (var f in hull.Faces)
 				foreach (var v in f.Vertices)
 					Assert.Equal(1 / Math.Sqrt(3), f.Normal.Zip(v.Position, (a, b) => a * b).Sum(), 6);
+			// A unit cube with its edge midpoints, face centres and centre: the 8 corners, 12 outward triangles of area 6 in all.
+			var grid = new[] { 0, 0.5, 1 };
+			var cube = grid.SelectMany(x => grid.SelectMany(y => grid.Select(z => new[] { x, y, z }))).ToList();
+			var box = ConvexHull.Create(cube);
+			Assert.Equal(8, box.Points.Count());
+			Assert.DoesNotContain(box.Points, p => p.Position.Contains(0.5));
+			Assert.Equal(12, box.Faces.Count());
+			Assert.All(box.Faces, f => Assert.All(cube, q => Assert.True(f.Normal.Select((c, k) => c * (q[k] - f.Vertices[0].Position[k])).Sum() <= 1e-9)));
+			Assert.Equal(6, box.Faces.Sum(f => Area(f.Vertices[0].Position, f.Vertices[1].Position, f.Vertices[2].Position)), 6);
+			var square = ConvexHull.Create(new List<double[]> { new double[] { 1, 0 }, new double[] { 0, 0 }, new double[] { 2, 1 },
+				new double[] { 2, 2 }, new double[] { 2, 0 }, new double[] { 0, 2 } });
+			Assert.Equal("0,0 2,2 2,0 0,2", string.Join(" ", square.Points.Select(p => string.Join(",", p.Position))));
+			Assert.Equal(4, square.Faces.Count());
 			Assert.Throws<ArgumentNullException>(() => ConvexHull.Create<DefaultVertex>(null));
+		}
+
+		static double Area(double[] a, double[] b, double[] c)
+		{
+			double[] u = { b[0] - a[0], b[1] - a[1], b[2] - a[2] }, w = { c[0] - a[0], c[1] - a[1], c[2] - a[2] };
+			return Math.Sqrt(Math.Pow(u[1] * w[2] - u[2] * w[1], 2) + Math.Pow(u[2] * w[0] - u[0] * w[2], 2) + Math.Pow(u[0] * w[1] - u[1] * w[0], 2)) / 2;
 		}
 
 		const string Full = "{\"sections\":{\"preroll\":[{\"src\":\"http://{server}/ad.mp3\",\"duration\":12,\"adText\":\"Hi\",\"urlToNavigateOnClick\":\"http://{server}/click\","
