@@ -228,7 +228,7 @@ namespace Adman {
 				double? skipTime = this.data.settings.skipTime;
 				// Close appears only when skipping is allowed and a skip time is set, and the
 				// button exists.
-				if (this.data.settings.allowSkip && skipTime.HasValue && skipTime.GetValueOrDefault() >= Math.Floor((double)time) && this.items.ContainsKey("close")) {
+				if (this.data.settings.allowSkip && skipTime.HasValue && Math.Floor((double)time) >= skipTime.GetValueOrDefault() && this.items.ContainsKey("close")) {
 					this.items["close"].SetActive(true);
 				}
 				// Each quartile fires when the time is within ±0.5 s of its mark. With 0.8 s

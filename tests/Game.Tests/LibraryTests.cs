@@ -215,6 +215,7 @@ namespace Game.Tests
 			Assert.Equal(705.6f, Item<RectTransform>(banner, "banner").sizeDelta.x, 2);
 			Assert.Equal(-280f, Item<RectTransform>(banner, "banner").anchoredPosition.x, 2);
 			Assert.Equal(new[] { AdmanStat.Impression }, events);
+			Assert.False(banner.Items["close"].activeSelf);
 			Item<UnityEngine.UI.Button>(banner, "action").onClick.Invoke();
 			Item<UnityEngine.UI.Button>(banner, "banner").onClick.Invoke();
 			EngineHost.Run(10);
