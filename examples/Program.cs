@@ -87,8 +87,14 @@ namespace Examples
 			banner.StatEventReached += name => Console.WriteLine("stat " + name + (data.stat != null && data.stat.Events.ContainsKey(name) ? " -> " + string.Join(" ", data.stat.Events[name].Links) : ""));
 			banner.ChangeProgress += (time, length) => Console.WriteLine("progress " + time.ToString("0.0", CultureInfo.InvariantCulture) + " / " + length + " s");
 			banner.OnCompletion += () => completed = true;
+			banner.OnClick += () => Console.WriteLine("click -> " + data.urlToNavigateOnClick);
+			banner.StateChanged += state => Console.WriteLine("state " + state);
 			banner.Play();
 			banner.Describe();
+			banner.ScaleBanner(0.5f);
+			Console.WriteLine("scaled x0.5: banner " + banner.SizeOf("banner"));
+			banner.Press("banner");
+			banner.Press("action");
 			for (int frame = 0; !completed && frame < (data.sound.duration + 5) * 60; frame++)
 				EngineHost.Step();
 			Console.WriteLine(completed ? "completed" : "not completed");
@@ -127,6 +133,18 @@ namespace Examples
 			source.Play();
 			TogglePlaybackImage(AdmanState.PlaybackAction);
 			StartPlayProgressUpdater();
+		}
+
+		public string SizeOf(string key)
+		{
+			return items.ContainsKey(key) ? "size " + items[key].GetComponent<RectTransform>().sizeDelta : "none";
+		}
+
+		// Presses an overlay button as a tap does (nothing if the overlay has none by that name).
+		public void Press(string key)
+		{
+			if (items.ContainsKey(key))
+				items[key].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 		}
 
 		public void Describe()
