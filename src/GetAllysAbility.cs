@@ -65,8 +65,6 @@ public class GetAllysAbility : ActiveAbility {
 				alliesCount++;
 				// The count is saved at once so the group is rebuilt on the next scene load.
 				PlayerPrefs.SetInt ("alliesCount", alliesCount);
-				// The recruited animal no longer keeps the button active.
-				RemoveActivator (ally.animal.gameObject);
 				allies.Add (ally);
 				GameManager.Instance.ShowInfo ("You've got a new animal in your group!");
 				if (ally.GetAbility<ChildAbility>() == null) {
@@ -76,6 +74,8 @@ public class GetAllysAbility : ActiveAbility {
 					Mission.Progress (TaskType.GetChildToAGroup, 1);
 					LANRIDORFlurry.Instance.pSetEventStr ("Child is in group");
 				}
+				// The recruited animal no longer keeps the button active.
+				UncheckItem (ally.animal.gameObject);
 			}
 		}
 		

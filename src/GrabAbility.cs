@@ -113,7 +113,7 @@ public class			GrabAbility : ActiveAbility {
 				}
 			}
 		}
-		return base.CheckItem (item);
+		return food != null;
 	}
 
 	public override void			UncheckItem (GameObject item) {

@@ -374,7 +374,8 @@ public class MakeChildAbility : ActiveAbility
         foreach(var child in childs)
         {
             Destroy(child.animal.mapMark);
-            Destroy(child.gameObject);
+            RemoveDeactivator(child);
+            Destroy(child.animal.gameObject);
         }
 
         //clear playerpref

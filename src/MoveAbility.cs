@@ -96,9 +96,7 @@ public class MoveAbility : PassiveAbility
         Vector3 newDir = Vector3.RotateTowards(transform.forward, dir, rotateSpeed * refreshTime, 0.0f);
 
         animal.transform.rotation = Quaternion.LookRotation(newDir);
-        // Movement speed is fixed at 2 units per refresh interval; moveSpeed and speedMultiplyer
-        // are not applied here.
-        animal.transform.position = Vector3.MoveTowards(transform.position, moveDirection, refreshTime * 2f);
+        animal.transform.position = Vector3.MoveTowards(transform.position, moveDirection, refreshTime * 2f * moveSpeed * speedMultiplyer);
     }
 
     void RotateModel(float forward)

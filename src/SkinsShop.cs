@@ -103,7 +103,7 @@ public class SkinsShop : MonoBehaviour
         {
             item.stateText.text = "Select";
         }
-        skinsItems[index].stateText.text = "Selected";
+        skinsItems[selectedSkin].stateText.text = "Selected";
     }
 
     public virtual bool BuyCustom(int index)

@@ -239,6 +239,10 @@ namespace Game.Tests
 			Assert.Null(food.transform.parent);
 			Assert.Equal("Grab", grab.buttonImage.sprite.name);
 			Assert.True(Play.On("btnAttack"));
+			food.transform.position = new Vector3(0, 0, 50);
+			TestKit.Do("wait 0.1");
+			Play.Press("btnGrab", 1);
+			Assert.NotNull(grab.foodInMouth);
 		}
 
 		[Fact]
@@ -296,6 +300,14 @@ namespace Game.Tests
 			Assert.Equal(x, p.transform.position.x, 3);
 			TestKit.Do("wait 1");
 			Assert.True(p.transform.position.x > x + 0.2f);
+			TestKit.Do("axis Horizontal 50");
+			x = p.transform.position.x;
+			TestKit.Do("wait 0.5");
+			float walk = p.transform.position.x - x;
+			Play.Press("btnSprint", 1);
+			x = p.transform.position.x;
+			TestKit.Do("wait 0.5");
+			Assert.Equal(1.5f * walk, p.transform.position.x - x, 1);
 		}
 
 		[Fact]
@@ -360,9 +372,11 @@ namespace Game.Tests
 			Play.Press("btnGroup", 1);
 			Assert.Single(group.allies);
 			Assert.Equal("Upgrade your group ability in shop to get more animals!", Gm.infoText.text);
+			group.level = 1;
+			Play.Press("btnGroup", 1);
+			Assert.Equal(2, group.allies.Count);
 			TestKit.Do("scene Game");
-			AllyAbility back = Assert.Single(Play.Ab<GetAllysAbility>().allies);
-			Assert.True(back.isAlly);
+			Assert.Equal(2, Play.Ab<GetAllysAbility>().allies.Count(a => a.isAlly));
 		}
 
 		[Fact]
@@ -373,13 +387,21 @@ namespace Game.Tests
 			Play.Press("btnGroup", 1);
 			Play.Reenter(GameObject.Find("Home").transform);
 			Play.Press("btnMakeChild", 1);
+			TestKit.Do("wait 7");
+			ChildAbility starved = UnityEngine.Object.FindObjectOfType<ChildAbility>();
+			starved.childsBirthTime = Time.time - 90;
+			TestKit.Do("wait 0.2");
+			Assert.True(starved.animal == null);
+			Play.Press("btnGroup", 1);
+			Play.Reenter(GameObject.Find("Home").transform);
+			Play.Press("btnMakeChild", 1);
 			TestKit.Do("wait 3");
 			Assert.Equal(1f, TestKit.Find<Image>("Fader").color.a);
 			TestKit.Do("wait 4");
 			ChildAbility child = UnityEngine.Object.FindObjectOfType<ChildAbility>();
 			Assert.Equal(1, make.childsCount);
 			Assert.Empty(Play.Ab<GetAllysAbility>().allies);
-			Assert.Equal(100, Gm.scores);
+			Assert.Equal(200, Gm.scores);
 			Assert.True(Play.On("ChildsTimerBar"));
 			for (int i = 0; i < 3; i++)
 			{
@@ -493,6 +515,7 @@ namespace Game.Tests
 			Assert.Equal(new[] { "Selected", "Select", "Select" }, items.Select(i => i.stateText.text));
 			items[1].GetComponentInChildren<Button>().onClick.Invoke();
 			Assert.True(Play.On("NoMoneyPanel"));
+			Assert.Equal("Selected", items[0].stateText.text);
 			Assert.Equal(0, PlayerPrefs.GetInt("Customizable_CustomizeMaterialAbility_1_bought"));
 			Play.Press("btnNoMoneyClose", 1);
 			Gm.AddMoney(600);
