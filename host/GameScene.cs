@@ -390,8 +390,8 @@ namespace Host
 		}
 
 		// Shop: skins tab (SkinsShop from a template item) and abilities tab (levels per skin, one buyable). The skin
-		// ability is also the buyable one: no script buys a BuyableAbility, and it is the only ability whose staying
-		// off blocks nothing (SkinsShop still sets its materials).
+		// ability is also the buyable one: it is the only ability whose staying off blocks nothing (SkinsShop still
+		// sets its materials).
 		static RectTransform BuildShop(Transform g, GameManager gm, Image skinIcon, Ability[] levelled, CustomizeMaterialAbility skin)
 		{
 			RectTransform shop = Panel("ShopPanel", g, false);
@@ -458,7 +458,7 @@ namespace Host
 			ba.abilityTypeName = skin.GetType().FullName;
 			ba.price = 2000;
 			ba.priceText = Txt("BuyPrice", buy, "2000");
-			ba.buyButton = Btn("btnBuyAbility", buy, null, null).gameObject;	// nothing to wire it to
+			ba.buyButton = Btn("btnBuyAbility", buy, abilities, "Buy", 0).gameObject;
 			abilities.buyableAbilities = new[] { ba };
 
 			controller.tabs = new[] { Tab(skinsTab, tabSkins), Tab(abilitiesTab, tabAbilities) };

@@ -140,6 +140,17 @@ public class AbilitiesShop : MonoBehaviour
         UpdateScreen();
     }
 
+    public void Buy(int index)
+    {
+        BuyableAbility ba = buyableAbilities[index];
+        if (!ba.bought && LANRIDOR.GameManager.Instance.Buy(ba.price))
+        {
+            ba.bought = true;
+            ba.ability.RemoveDeactivator(this);
+            SavePlayerPrefs();
+        }
+    }
+
     /// <summary>
     /// Refreshes every frame so prices and bars follow crystal and level changes made elsewhere.
     /// </summary>

@@ -546,7 +546,15 @@ namespace Game.Tests
 			Assert.Equal(1.1f, Play.Ab<JumpAbility>().jumpMultiplier, 3);
 			Assert.Equal("200", TestKit.Find<Text>("AttackPrice").text);
 			Assert.Equal(1, PlayerPrefs.GetInt("Ability_AttackAbility_skin0_level"));
+			Play.Press("btnBuyAbility", 1);
+			Assert.True(Play.On("NoMoneyPanel"));
 			Assert.False(Play.Ab<CustomizeMaterialAbility>().active);
+			Gm.AddMoney(2000);
+			Play.Press("btnBuyAbility", 1);
+			Assert.Equal(700, Gm.scores);
+			Assert.True(Play.Ab<CustomizeMaterialAbility>().active);
+			TestKit.Do("scene Game");
+			Assert.True(Play.Ab<CustomizeMaterialAbility>().active);
 		}
 
 		[Fact]
