@@ -29,6 +29,7 @@ namespace Host
 			Set(ads, "bookId", BookId);
 			Button("btnReward", canvas, ads, "Reward");
 			Button("btnRestart", canvas, ads, "Restart");
+			Button("btnNextScene", canvas, Add<SceneSwaper>(Go("SceneSwaper")), "NextScene");
 
 			// D3: collider gizmos
 			Box(Go("Box").transform, new Vector3(0, 0, 0), new Vector3(3, 1, 1), Add<BoxCollider>, DrawCollider.ColliderType.Box).size = new Vector3(2, 1, 1);

@@ -67,6 +67,7 @@ namespace Host
 			mm.imageSoundButton = Button("btnSound", options, mm, "btnSoundOnOff").image;
 			mm.imageSoundButton.sprite = mm.soundEnabled;
 			mm.soundSlider = MakeSlider("SliderSound", options, 1);
+			mm.soundSlider.onValueChanged.AddPersistentListener(mm, "SaveSoundValue");
 			mm.controlTypeImage = new Image[3];
 			for (int i = 0; i < 3; i++)
 				mm.controlTypeImage[i] = Button("btnControl" + i, options, mm, "SetControlType", i).image;

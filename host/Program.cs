@@ -83,7 +83,7 @@ namespace Host
 			switch (a[0])
 			{
 				case "click":
-					GameObject go = GameObject.Find(a[1]);
+					GameObject go = Nth(a[1], a.Length > 2 ? int.Parse(a[2]) : 1);
 					Button b = go != null ? go.GetComponent<Button>() : null;
 					if (b == null)
 						o.WriteLine("no button " + a[1]);
@@ -93,6 +93,17 @@ namespace Host
 					{
 						o.WriteLine("clicked " + a[1]);
 						b.onClick.Invoke();
+					}
+					break;
+				case "slider":
+					GameObject sgo = GameObject.Find(a[1]);
+					Slider sl = sgo != null ? sgo.GetComponent<Slider>() : null;
+					if (sl == null)
+						o.WriteLine("no slider " + a[1]);
+					else
+					{
+						sl.value = F(a[2]);	// raises onValueChanged, as a drag does
+						o.WriteLine("slider " + a[1] + " = " + V(sl.value));
 					}
 					break;
 				case "axis":
@@ -142,6 +153,15 @@ namespace Host
 				EngineHost.Step();
 			if (EngineHost.QuitRequested)
 				o.WriteLine("application quit");
+		}
+
+		// The n-th (1-based) active object of that name, in the order GameObject.Find looks.
+		static GameObject Nth(string name, int n)
+		{
+			foreach (GameObject g in UnityEngine.Object.FindObjectsOfType<GameObject>())
+				if (g.name == name && --n == 0)
+					return g;
+			return null;
 		}
 
 		static void Send(string[] a)

@@ -49,6 +49,7 @@ namespace Host
 		{
 			GameObject go = new GameObject(name, typeof(RectTransform));
 			go.AddComponent<Canvas>().renderMode = RenderMode.ScreenSpaceOverlay;
+			go.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);	// where Unity places an overlay canvas
 			go.AddComponent<GraphicRaycaster>();
 			return go;
 		}

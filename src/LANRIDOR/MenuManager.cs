@@ -102,9 +102,10 @@ namespace LANRIDOR
 			// takes effect on the next menu start.
 			PlayerPrefs.SetInt("levelMax", LevelMax);
 			if (!PlayerPrefs.HasKey("sound"))
-				PlayerPrefs.SetInt("sound", 1); // есть ли вообще звуки
+				PlayerPrefs.SetFloat("sound", 1); // есть ли вообще звуки
 			if (!PlayerPrefs.HasKey("scores"))
 				PlayerPrefs.SetInt("scores", 0); // количество очков/денег (начальное значение - 0)
+			scores = PlayerPrefs.GetInt("scores"); // загружаем количество очков
 			if (!PlayerPrefs.HasKey("levelCurrent"))
 				PlayerPrefs.SetInt("levelCurrent", 0); // текущий выбранный уровень - уровень 0
 			if (!PlayerPrefs.HasKey("levelStars1"))
@@ -191,7 +192,7 @@ namespace LANRIDOR
 			bool b;
 			// soundOnOff 0 means sound was off, so this branch turns it on and restores the saved
 			// volume to the slider.
-			if (PlayerPrefs.GetInt("soundOnOff") == 0)
+			if (PlayerPrefs.GetInt("soundOnOff", 1) == 0)
 			{
 				PlayerPrefs.SetInt("soundOnOff", 1);        // ставим звуки включенными
 				b = true;                                   // флаг включения AudioListener'а камеры (1)
@@ -219,7 +220,8 @@ namespace LANRIDOR
 		//сохраняет значение громкости из ползунка
 		public void SaveSoundValue()
 		{
-			PlayerPrefs.SetFloat("sound", soundSlider.value);
+			if (PlayerPrefs.GetInt("soundOnOff", 1) == 1) // выключенный звук ставит ползунок на 0: громкость не затираем
+				PlayerPrefs.SetFloat("sound", soundSlider.value);
 		}
 
 

@@ -1,6 +1,7 @@
 // Stand-in for the ads SDK (GBNHZinit, GBNHZshow): no ad network answers here, so loading ends at
 // once with "not loaded" and showing an ad prints its placement.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -34,11 +35,18 @@ public class GBNHZinit : MonoBehaviour
 			listener(false);
 	}
 
-	// Called at once when loading has already ended.
+	// Called on the next frame when loading has already ended.
 	public static void AddOnLoadListener(Action<bool> listener)
 	{
 		listeners.Add(listener);
 		if (isLoaded)
+			instance.StartCoroutine(Late(listener));
+	}
+
+	static IEnumerator Late(Action<bool> listener)
+	{
+		yield return null;
+		if (listeners.Contains(listener))
 			listener(false);
 	}
 

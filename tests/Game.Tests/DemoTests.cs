@@ -20,6 +20,7 @@ namespace Game.Tests
 			TestKit.Do("wait 0.5");
 			Assert.False(panel.activeSelf);
 			Assert.Contains("Облако недоступно</color>\nЗагружены данные из <b>файла</b>\n0 - ", text.text);
+			Assert.Contains("Не загружены данные по Crosspromo и Youtube\n", text.text);
 			TestKit.Do("click btnReward");
 			Assert.Equal("Reward\n", text.text);
 			TestKit.Do("click btnRestart");

@@ -491,12 +491,12 @@ namespace Game.Tests
 			SkinShopItem[] items = UnityEngine.Object.FindObjectsOfType<SkinShopItem>().OrderBy(i => i.index).ToArray();
 			Assert.Equal(new[] { "Grey", "Brown", "Black" }, items.Select(i => i.skinName.text));
 			Assert.Equal(new[] { "Selected", "Select", "Select" }, items.Select(i => i.stateText.text));
-			items[1].GetComponentInChildren<Button>().onClick.Invoke();
+			Play.Press("btnSelectSkin 2", 1);
 			Assert.True(Play.On("NoMoneyPanel"));
 			Assert.Equal(0, PlayerPrefs.GetInt("Customizable_CustomizeMaterialAbility_1_bought"));
 			Play.Press("btnNoMoneyClose", 1);
 			Gm.AddMoney(600);
-			items[1].GetComponentInChildren<Button>().onClick.Invoke();
+			Play.Press("btnSelectSkin 2", 1);
 			Assert.Equal(100, Gm.scores);
 			Assert.Equal(1, PlayerPrefs.GetInt("Customizable_CustomizeMaterialAbility_selected"));
 			Assert.Equal(1, PlayerPrefs.GetInt("Customizable_CustomizeMaterialAbility_1_bought"));
@@ -574,8 +574,7 @@ namespace Game.Tests
 			Assert.All(UnityEngine.Object.FindObjectsOfType<RandomTexture>(), t => Assert.Contains(t.appliedMaterial, t.materials));
 			Play.Press("btnNextScene", 1);
 			Assert.Equal(2, SceneManager.GetActiveScene().buildIndex);
-			new GameObject("Swaper").AddComponent<SceneSwaper>();
-			TestKit.Do("send Swaper NextScene");
+			Play.Press("btnNextScene", 1);
 			Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
 		}
 	}

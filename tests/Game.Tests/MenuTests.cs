@@ -19,9 +19,10 @@ namespace Game.Tests
 		{
 			TestKit.Start(null);
 			PlayerPrefs.SetFloat("soundVolume", 0.3f);
+			PlayerPrefs.SetInt("scores", 750);
 			TestKit.Load("Menu");
 			MenuManager mm = Menu();
-			Assert.Equal(new[] { 10, 1, 0, 0, 0, -1, -1 }, new[] { "levelMax", "sound", "scores", "levelCurrent", "levelStars1", "levelStars2", "levelStars10" }
+			Assert.Equal(new[] { 10, 750, 0, 0, -1, -1 }, new[] { "levelMax", "scores", "levelCurrent", "levelStars1", "levelStars2", "levelStars10" }
 				.Select(k => PlayerPrefs.GetInt(k, 99)));
 			Assert.Equal(10, mm.levelButtons.Length);
 			Assert.Equal("btnLevel10", mm.levelButtons[9].name);
@@ -35,10 +36,9 @@ namespace Game.Tests
 			Assert.Equal(0.3f, TestKit.Find<Slider>("SliderEffects").value);
 			Assert.Equal(1f, TestKit.Find<Slider>("SliderMusic").value);
 			Assert.Equal("Day1", TestKit.Find<Image>("TodayReward").sprite.name);
-			mm.scores = 120;
 			mm.crystals = 7;
 			EngineHost.Step();
-			Assert.Equal("120 7", TestKit.Find<Text>("TextScores").text + " " + TestKit.Find<Text>("TextCrystals").text);
+			Assert.Equal("750 7", TestKit.Find<Text>("TextScores").text + " " + TestKit.Find<Text>("TextCrystals").text);
 			Assert.False(mm.canvasLoading.activeSelf);
 		}
 
@@ -95,12 +95,12 @@ namespace Game.Tests
 		{
 			TestKit.Start();
 			MenuManager mm = Menu();
-			mm.soundSlider.value = 0.6f;
-			TestKit.Do("send MenuManager SaveSoundValue");
+			Assert.Equal(1f, PlayerPrefs.GetFloat("sound"));
+			TestKit.Do("slider SliderSound 0.6");
 			Assert.Equal(0.6f, PlayerPrefs.GetFloat("sound"));
+			TestKit.Do("slider SliderSound 0.4");
 			TestKit.Do("click btnSound");
-			mm.soundSlider.value = 0.4f;
-			TestKit.Do("click btnSound");
+			Assert.Equal(0.4f, PlayerPrefs.GetFloat("sound"));
 			Assert.Equal(0, PlayerPrefs.GetInt("soundOnOff"));
 			Assert.Equal(0f, mm.soundSlider.value);
 			Assert.Equal("SoundOff", mm.imageSoundButton.sprite.name);
@@ -141,6 +141,11 @@ namespace Game.Tests
 			TestKit.Do("mouse 600 300");
 			TestKit.Do("send PanelLevel SetActiveSwipe true");
 			Transform panel = GameObject.Find("PanelLevel").transform;
+			TestKit.Do("wait 1");
+			Assert.Equal(640f, panel.position.x);
+			TestKit.Do("mouse 400 300");
+			TestKit.Do("wait 8");
+			Assert.Equal(440f, panel.position.x, 0);
 			TestKit.Do("mouse -3000 300");
 			TestKit.Do("wait 3");
 			Assert.Equal(157.6f, panel.position.x, 2);
