@@ -85,8 +85,9 @@ public class AbilitiesShop : MonoBehaviour
         {
             ba.bought = (PlayerPrefs.GetInt(AbilityName(ba.ability, selectedSkin) + "_bought") != 0);
             // Unbought abilities get this shop added as a deactivator, keeping them off until
-            // bought.
+            // bought; bought ones lose it, as another skin may have added it.
             if (!ba.bought) ba.ability.AddDeactivator(this);
+            else ba.ability.RemoveDeactivator(this);
         }
     }
 

@@ -51,7 +51,7 @@ public class AnimationsHelper : MonoBehaviour
 		{
 			animator.SetBool(_name, value);
 		}
-		else
+		else if(value)
 		{
 			ApplyAction(_name);
 		}

@@ -34,7 +34,7 @@ public static class ArrayExtensions
                 T item = array.RandomItem<T>();
                 // Rerolls until unused, so duplicate values in the source array can make this loop
                 // forever.
-                while (newArray.Contains(item))
+                while (newArray.Take(i).Contains(item))
                 {
                     item = array.RandomItem<T>();
                 }
@@ -59,7 +59,7 @@ public static class ArrayExtensions
                 T item = array.RandomItem<T>();
                 if (!canRepeat)
                 {
-                    while (newArray.Contains(item))
+                    while (newArray.Take(i).Contains(item))
                     {
                         item = array.RandomItem<T>();
                     }
@@ -78,7 +78,7 @@ public static class ArrayExtensions
     {
         for (int i = 0; i < array.Length; i++)
         {
-            // Null entries never match, so unfilled slots of a new array do not count as used.
+            // Null entries never match.
             if (array[i] != null&&array[i].Equals(obj))
             {
                 return true;

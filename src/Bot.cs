@@ -119,6 +119,6 @@ public class Bot : Animal
         Vector3 targetDir = moveDirection - transform.position;
         Vector3 newDir = Vector3.RotateTowards(transform.forward, targetDir, rotateSpeed, 0.0f);
         transform.rotation = Quaternion.LookRotation(newDir);
-        transform.position = Vector3.MoveTowards(transform.position, moveDirection, 10f);
+        transform.position = Vector3.MoveTowards(transform.position, moveDirection, 10f * speedMulti * Time.deltaTime);
     }
 }

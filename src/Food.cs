@@ -75,6 +75,8 @@ public class Food : MonoBehaviour {
                 else
                 {
                     progress = 0;
+                    // The reset would make this bite's gain negative; it completed the item.
+                    return 1 - p1;
                 }
             }
         }

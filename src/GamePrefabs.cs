@@ -103,10 +103,10 @@ public class GamePrefabs : MonoBehaviour
 				return;
 			}
 			if(spawned[checkIndex].go == null){
+				usefulPoints.Add(spawned[checkIndex].point);
 				if(keepCount){
 					SpawnItem(usefulPoints.RandomItem());
 				}
-				usefulPoints.Add(spawned[checkIndex].point);
 				spawned.RemoveAt(checkIndex);
 				// Stepping back keeps the next check from skipping the item that shifted into this
 				// slot.

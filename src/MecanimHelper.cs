@@ -55,8 +55,7 @@ public class MecanimHelper : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Unlike the overload above, this one never calls Instance(), so the host instance must
-	/// already exist before it is used.
+	/// Like the overload above, but the bool flips back after the given delay.
 	/// </summary>
 	public static void SetFinitAnimation  (Animator animator, string _name, bool _value, float delay)
 	{
@@ -65,7 +64,7 @@ public class MecanimHelper : MonoBehaviour {
 		animToSet.animator = animator;
 		animToSet.name = _name;
 		animToSet.boolValue = !_value;
-		instance.StartCoroutine (instance.ChangeAnimState (animToSet, delay));
+		Instance ().StartCoroutine (Instance ().ChangeAnimState (animToSet, delay));
 	}
 	
 	

@@ -35,6 +35,7 @@ public class Mission : MonoBehaviour
 	public int currentTask;
 
 	GamePrefabs gamePrefabs;
+	TaskType prev = TaskType.None;
 
 	void Start()
 	{
@@ -48,10 +49,10 @@ public class Mission : MonoBehaviour
 
 			currentTask = PlayerPrefs.GetInt("Mission_" + name + "_progress");
 			// Once saved progress passes the task list, there is a 1 in 5 chance of restarting at
-			// task 1; otherwise tasks are generated until the index is valid.
+			// task 1 when the list holds it; otherwise tasks are generated until the index is valid.
 			if(currentTask >= tasks.Count)
 			{
-				if(Random.value < 0.2f)
+				if(Random.value < 0.2f && tasks.Count > 1)
 				{
 					currentTask = 1;
 					PlayerPrefs.SetInt("Mission_" + name + "_progress", 1);
@@ -77,7 +78,6 @@ public class Mission : MonoBehaviour
 	{
 		// Task size is the integer square root of difficulty, e.g. 10 gives 3.
 		int difficulty = PlayerPrefs.GetInt("difficulty", 1);
-		TaskType prev = TaskType.None;
 		TaskType curr = TaskType.None;
 		while(curr == TaskType.None || curr == prev)
 		{
@@ -91,9 +91,10 @@ public class Mission : MonoBehaviour
 	{
 		++currentTask;
 		PlayerPrefs.SetInt("Mission_" + name + "_progress", currentTask);
-		// Running past the last task adds a new one, which is not activated here.
+		// Running past the last task adds a new one and activates it.
 		if(currentTask >= tasks.Count) {
 			Generate();
+			tasks[currentTask].Activate();
 		} else  {
 			tasks[currentTask].Activate();
 		}

@@ -45,7 +45,8 @@ public class MissionManager : MonoBehaviour
         {
             pauseMissionName.text = "Free play";
         }
-        PlayerPrefs.SetInt("Mission_"+mission.gameObject.GetComponent<Mission>().name+"_progress", 0);
+        if (!PlayerPrefs.HasKey("Mission_"+mission.gameObject.GetComponent<Mission>().name+"_progress"))
+            PlayerPrefs.SetInt("Mission_"+mission.gameObject.GetComponent<Mission>().name+"_progress", 0);
 
         // Only the child mission whose index matches the saved "currentLevel" stays active; an
         // index out of range leaves every level inactive.

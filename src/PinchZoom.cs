@@ -13,8 +13,8 @@ public class PinchZoom : MonoBehaviour
 	public float perspectiveZoomSpeed = 0.5f;        // The rate of change of the field of view in perspective mode.
 	public float orthoZoomSpeed = 0.5f;         // The rate of change of the orthographic size in orthographic mode.
 
-	public float minZoom = 7f;
-	public float maxZoom = 1f;
+	public float minZoom = 1f;
+	public float maxZoom = 7f;
 
 	public float screenScale;
 

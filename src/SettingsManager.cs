@@ -24,8 +24,6 @@ public class SettingsManager : MonoBehaviour
             if (instance == null)
             {
                 instance = FindObjectOfType<SettingsManager>();
-                // The found instance is discarded, so this getter always returns null.
-                instance = null;
             }
             return instance;
         }

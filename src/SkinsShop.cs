@@ -82,11 +82,11 @@ public class SkinsShop : MonoBehaviour
                 skinsItems[index].priceText.gameObject.SetActive(false);
                 selectedSkin = index;
                 customize.SetCustom(selectedSkin);
+                LANRIDORFlurry.Instance.pSetEventKeyVal("Buy Item", "Skin " + skins[index].name);
                 // Re-enters with the skin now bought, which runs the owned branch and saves once
                 // more.
                 this.SelectSkin(index);
             }
-            LANRIDORFlurry.Instance.pSetEventKeyVal("Buy Item", "Skin " + skinsItems[index].name);
         }
 
         SavePlayerPrefs();

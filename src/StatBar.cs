@@ -62,6 +62,12 @@ public class StatBar : MonoBehaviour {
 		bar.rectTransform.sizeDelta = barSize;
 	}
 
+	void OnDisable ()
+	{
+		// Deactivation stops the blink coroutine, so its handle is cleared for the next drop.
+		faderCoroutine = null;
+	}
+
 	void CheckState ()
 	{
 		if(fader != null)

@@ -62,6 +62,7 @@ public class Task
     public void ResetProgress()
     {
         progress = 0;
+        completed = false;
     }
 
     /// <summary>
@@ -78,6 +79,7 @@ public class Task
         // the goal.
         if (progress >= neededProgress)
         {
+            completed = true;
             GameManager.Instance.AddMoney(50);
             Mission.Instance.NextTask();
             return true;

@@ -369,9 +369,10 @@ namespace LANRIDOR
 			infoText.text = info;
 			var color = Color.white;
 			infoText.color = color;
-			yield return new WaitForSeconds(3);
 			// Real time is used because the game may be paused; alpha falls from 1 to 0 over one
 			// second, after the three-second hold.
+			for (float hold = Time.realtimeSinceStartup + 3; hold > Time.realtimeSinceStartup; )
+				yield return 0;
 			float t = Time.realtimeSinceStartup;
 			while(t + 1 > Time.realtimeSinceStartup && color.a > 0)
 			{

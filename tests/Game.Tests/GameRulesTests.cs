@@ -148,7 +148,7 @@ namespace Game.Tests
 			Assert.True(meat == null);
 			Food bush = TestKit.Find<Food>("BerryBush");
 			Assert.Equal(0.5f, bush.Eat(eat, 1.5f), 3);
-			Assert.Equal(-0.5f, bush.Eat(eat, 3f));
+			Assert.Equal(0.5f, bush.Eat(eat, 3f), 3);
 			Assert.Equal(0f, bush.progress);
 			Assert.Equal(new Vector3(7, 0, 0), bush.transform.position);
 			Bot boss = Play.Bot("Boss");
@@ -194,8 +194,16 @@ namespace Game.Tests
 			mission.NextTask();
 			Assert.Equal(8, mission.tasks.Count);
 			Assert.Equal(7, PlayerPrefs.GetInt("Mission_Mission1_progress"));
+			Assert.Equal(mission.tasks[7].name, MissionManager.Instance.missionName.text);
 			Assert.Contains("Ads: show missiontrigger1", TestKit.Do("send MissionManager Reset"));
 			Assert.Equal(1, mission.currentTask);
+			// Saved progress past a one-task list: the restart roll (below 0.2 with seed 14) needs a task 1.
+			mission.tasks.RemoveRange(1, mission.tasks.Count - 1);
+			PlayerPrefs.SetInt("Mission_Mission1_progress", 3);
+			UnityEngine.Random.InitState(14);
+			mission.SendMessage("Start");
+			Assert.Equal(3, mission.currentTask);
+			Assert.Equal(mission.tasks[3].name, MissionManager.Instance.missionName.text);
 		}
 
 		[Fact]
@@ -222,6 +230,14 @@ namespace Game.Tests
 			Play.Press("btnUpgradeAttack", 2);
 			Assert.Equal(4, attack.level);
 			Assert.Equal(300, Gm.scores);
+			Play.Press("btnTabSkins", 1);
+			Play.Press("btnSelectSkin 1", 1);
+			Play.Press("btnTabAbilities", 1);
+			Assert.False(Play.Ab<CustomizeMaterialAbility>().active);
+			Play.Press("btnTabSkins", 1);
+			Play.Press("btnSelectSkin 2", 1);
+			Play.Press("btnTabAbilities", 1);
+			Assert.True(Play.Ab<CustomizeMaterialAbility>().active);
 			Assert.Equal(3, PlayerPrefs.GetInt("Ability_AttackAbility_skin1_level"));
 			Assert.Equal(0, PlayerPrefs.GetInt("Ability_AttackAbility_skin0_level"));
 			Assert.False(Play.On("btnUpgradeAttack") || Play.On("AttackPrice"));
@@ -330,6 +346,12 @@ namespace Game.Tests
 			Vector3[] points = GameObject.Find("FoodPoints").transform.Cast<Transform>().Select(t => t.position).ToArray();
 			Assert.All(food.Cast<Transform>(), t => Assert.Contains(t.position, points));
 			Assert.Equal(4, food.Cast<Transform>().Select(t => t.position).Distinct().Count());
+			GamePrefabs.GameItem all = GamePrefabs.Instance.items[1];
+			all.keepCount = true;
+			all.Spawn();
+			Object.Destroy(special.GetChild(0).gameObject);
+			TestKit.Do("wait 0.2");
+			Assert.Equal(new Vector3(-7, 0, 0), special.GetChild(0).position);
 		}
 
 		[Fact]

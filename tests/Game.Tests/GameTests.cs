@@ -456,6 +456,10 @@ namespace Game.Tests
 			Assert.Equal(1, Mission.Instance.currentTask);
 			Assert.Equal(1, PlayerPrefs.GetInt("Mission_Mission1_progress"));
 			Assert.Equal("Kill 1 peaceful animals", TestKit.Find<Text>("MissionName").text);
+			TestKit.Do("scene Game");
+			TestKit.Do("wait 0.2");
+			Assert.Equal(1, Mission.Instance.currentTask);
+			Assert.Equal("Kill 1 peaceful animals", TestKit.Find<Text>("MissionName").text);
 		}
 
 		[Fact]
@@ -586,6 +590,12 @@ namespace Game.Tests
 			Assert.Equal(0.5f, pinch.transform.localScale.x);
 			TestKit.Do("touch");
 			Assert.True(pinch.scrollRect.enabled);
+			pinch.enabled = false;
+			pinch.gameObject.AddComponent<PinchZoom>().scrollRect = pinch.scrollRect;	// default limits
+			pinch.transform.localScale = Vector3.one;
+			TestKit.Do("touch 0 300 -640 0 1280 300 640 0");
+			Assert.Equal(1.5f, pinch.transform.localScale.x);
+			TestKit.Do("touch");
 			Play.Press("btnMapClose", 1);
 			Play.Press("btnShop", 1);
 			ScrollRect scroll = TestKit.Find<ScrollRect>("SkinsScroll");

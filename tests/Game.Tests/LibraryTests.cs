@@ -301,10 +301,14 @@ namespace Game.Tests
 		{
 			TestKit.Start(null);
 			Animator animator = new GameObject("Rig").AddComponent<Animator>();
+			MecanimHelper.SetFinitAnimation(animator, "Run", true, 0.5f);
 			MecanimHelper.SetFinitAnimation(animator, "Jump");
 			Assert.True(animator.GetBool("Jump"));
 			EngineHost.Run(0.2f);
 			Assert.False(animator.GetBool("Jump"));
+			Assert.True(animator.GetBool("Run"));
+			EngineHost.Run(0.4f);
+			Assert.False(animator.GetBool("Run"));
 			Probe probe = new GameObject("Target").AddComponent<Probe>();
 			MecanimHelper.SetAnimationEvent(new CharacterAction.AnimationEvent { go = probe.gameObject, functionName = "Click", delay = 1 });
 			EngineHost.Run(0.5f);
