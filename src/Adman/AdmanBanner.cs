@@ -236,16 +236,16 @@ namespace Adman {
 				// covers 4.5–5.5 s.
 				float single = (float)this.source.clip.length * 0.25f;
 				if (time >= single - 0.5f && time <= single + 0.5f) {
-					this.statEventReached(AdmanStat.FirstQuartile);
+					this.SendStatEvent(AdmanStat.FirstQuartile);
 				}
 				single = this.source.clip.length * 0.5f;
 				if (time >= single - 0.5f && time <= single + 0.5f) {
-					this.statEventReached(AdmanStat.SecondQuartile);
-					this.statEventReached(AdmanStat.Midpoint);
+					this.SendStatEvent(AdmanStat.SecondQuartile);
+					this.SendStatEvent(AdmanStat.Midpoint);
 				}
 				single = this.source.clip.length * 0.75f;
 				if (time >= single - 0.5f && time <= single + 0.5f) {
-					this.statEventReached(AdmanStat.ThirdQuartile);
+					this.SendStatEvent(AdmanStat.ThirdQuartile);
 				}
 				this.positionValue = time;
 				if (this.changeProgress != null) {
@@ -265,7 +265,9 @@ namespace Adman {
 			// time, so it is only greater when playback went backwards.
 			if (this.positionValue > this.source.time) {
 				this.timer.text = "00:00";
-				this.onCompletion();
+				if (this.onCompletion != null) {
+					this.onCompletion();
+				}
 				this.positionValue = 0f;
 				this.items["rewind"].SetActive(false);
 			}
@@ -438,7 +440,7 @@ namespace Adman {
 			if (this.data.banner != null) {
 				// Impression is reported only when banner data exists; audio-only ads report none
 				// here.
-				this.statEventReached(AdmanStat.Impression);
+				this.SendStatEvent(AdmanStat.Impression);
 			}
 		}
 
@@ -511,7 +513,7 @@ namespace Adman {
 		}
 
 		public RenderMode GetRenderMode() {
-			if (this.items["canvas"] == null) {
+			if (!this.items.ContainsKey("canvas") || this.items["canvas"] == null) {
 				return RenderMode.ScreenSpaceCamera;
 			}
 			Canvas component = this.items["canvas"].GetComponent<Canvas>();
@@ -522,7 +524,7 @@ namespace Adman {
 		}
 
 		public void SetRenderMode(RenderMode mode) {
-			if (this.items["canvas"] == null) {
+			if (!this.items.ContainsKey("canvas") || this.items["canvas"] == null) {
 				return;
 			}
 			Canvas component = this.items["canvas"].GetComponent<Canvas>();

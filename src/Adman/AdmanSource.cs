@@ -37,6 +37,7 @@ namespace Adman
                 var request = new XMLHttpRequest ();
                 request.withCredentials = true;
                 request.open ('GET', '{0}', false );
+                request.send ();
                 } else { $.get ('{1}'); }";
 
             // Backslashes are doubled before quotes are escaped, so the backslashes added for

@@ -197,12 +197,12 @@ namespace Adman
         }
 
         /// <summary>
-        /// Returns null when there is no roll, the roll is empty, or it has no statistics;
-        /// otherwise every statistics entry goes to AddEvent.
+        /// Returns null when there are no settings, no roll, the roll is empty, or it has no
+        /// statistics; otherwise every statistics entry goes to AddEvent.
         /// </summary>
         private AdmanStatData GetStatEvents(JSONObject settings)
         {
-            JSONObject el = GetRoll(settings);
+            JSONObject el = settings == null ? null : GetRoll(settings);
             if (el == null)
             {
                 return null;

@@ -131,7 +131,12 @@ namespace Game.Tests
 		[Fact]
 		public void L2_Audio_ad_request_parses_sound_banner_tracking_and_skip()
 		{
+			TextWriter console = Console.Out;
+			StringWriter log = new StringWriter();
+			Console.SetOut(log);
 			var (ad, error) = Ask("full");
+			Console.SetOut(console);
+			Assert.Contains("request.send ()", log.ToString());
 			Assert.Null(error);
 			Assert.Equal("http://" + Server.Value + "/ad.mp3", ad.sound.src);
 			Assert.Equal(12, ad.sound.duration);
@@ -244,6 +249,15 @@ namespace Game.Tests
 			full.ScaleBanner(2);
 			Assert.Equal(new Vector2(600, 500), Item<RectTransform>(full, "banner").sizeDelta);
 			Assert.Throws<Exception>(() => full.ShowBanner(new Rect(0, 0, 0, 10)));
+			// With no subscribers: impression, quartiles and completion are skipped, the render mode reads its fallback.
+			Banner bare = new Banner(host, Ad(new AdmanBannerData("b.png", 300, 250)));
+			Assert.Equal(RenderMode.ScreenSpaceCamera, bare.GetRenderMode());
+			bare.Play(3);
+			EngineHost.Run(4);
+			Assert.False(audio.Items["rewind"].activeSelf);
+			Assert.False(bare.Items["rewind"].activeSelf);
+			bare.HideBanner();
+			bare.SetRenderMode(RenderMode.WorldSpace);
 		}
 
 		static GameObject Rig(string name, Vector3 at)
