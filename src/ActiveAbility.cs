@@ -76,6 +76,12 @@ public class ActiveAbility : Ability {
 		}
 	}
 
+	protected override void CheckState () {
+		// The same rule as UpdateState, so a start or a re-enable does not turn it on without an
+		// activator.
+		active = deactivators.Count == 0 && activators.Count>0;
+	}
+
 	protected override void UpdateState () {
 		// An active ability also needs at least one activator, so with none it stays off even with
 		// no deactivators.

@@ -79,6 +79,7 @@ public class AgressiveAbility : PassiveAbility
 				move.moveDirection = animal.transform.position;
 				
 				triggerCollider.itemCheckers.Remove(this);
+				otherAnimals.Clear();
 			}
 		}
 		

@@ -142,15 +142,15 @@ public class AllyAbility : PassiveAbility
 	
 	public void SetAlly(Animal animal)
 	{
-		// The parameter shadows the inherited animal field, so both the bot-list removal and the
-		// side change apply to the animal passed in.
+		// The parameter shadows the inherited animal field: the bot-list removal applies to the
+		// animal passed in, while the side change names this.animal, the bot that follows.
 		BotManager.Instance.bots.Remove(animal as Bot);
 		
 		peacefulAbility.AddDeactivator(this);
 		
 		isAlly = true;
 		ally = animal;
-		animal.side = Animal.Side.Ally;
+		this.animal.side = Animal.Side.Ally;
 		move.moveDirection = ally.transform.position;
 		
 		// Enemies are only tracked from this point, because CheckItem is reached through the

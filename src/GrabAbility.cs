@@ -80,6 +80,10 @@ public class			GrabAbility : ActiveAbility {
 
 	protected override void Update () {
 		base.Update ();
+		// Young destroyed in reach (starved ones) never pass through UncheckItem, so they are
+		// dropped here, as base.Update drops destroyed activators.
+		if (childs != null)
+			childs.RemoveAll (c => c == null);
 		if (foodInMouth == null) {
 			attackAbility.RemoveDeactivator (this);
 		} else {
@@ -108,7 +112,7 @@ public class			GrabAbility : ActiveAbility {
 			Animal a = item.GetComponent<Animal> ();
 			if (a!=null) {
 				ChildAbility c = a.GetAbility<ChildAbility> ();
-				if (c != null && c.gameObject.activeSelf) {
+				if (c != null && c.gameObject.activeSelf && !childs.Contains (c)) {
 					childs.Add (c);
 				}
 			}

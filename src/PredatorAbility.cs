@@ -71,6 +71,11 @@ public class PredatorAbility : PassiveAbility
                     eatAbility.food = Food.Check(item);
                     eatAbility.CheckItem(item);
 
+                    if (grabAbility != null)
+                    {
+                        grabAbility.CheckItem(item);
+                    }
+
                     return true;
                 }
 

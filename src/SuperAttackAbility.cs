@@ -34,14 +34,14 @@ public class SuperAttackAbility : ActiveAbility
             RemoveActivator(this);
         }
 
-        // The endurance check runs after the attack check, so it decides the activator state
-        // whenever the two disagree.
+        // The endurance check runs after the attack check and can only take the activator away,
+        // so the super attack needs both an active attack and enough endurance.
         if (endurance.Value < enduranceCost)
         {
             RemoveActivator(this);
             button.gameObject.SetActive(true);
         }
-        else
+        else if (attackAbility.active)
         {
             AddActivator(this);
         }
@@ -64,9 +64,9 @@ public class SuperAttackAbility : ActiveAbility
 
                 if (gameObject == null)
                 {
-                    // A destroyed object in the collider list ends the whole attack, so objects
-                    // after it take no damage.
-                    return;
+                    // A destroyed object in the collider list is skipped, so objects after it
+                    // still take damage.
+                    continue;
                 }
                 Animal animal = gameObject.GetComponent<Animal>();
                 if (animal != null && animal.side != this.animal.side)

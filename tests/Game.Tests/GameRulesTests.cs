@@ -30,6 +30,8 @@ namespace Game.Tests
 			Assert.True(jump.active && Play.On("btnJump"));
 			HowlAbility howl = Play.Ab<HowlAbility>();
 			Assert.False(howl.active);
+			howl.gameObject.SetActive(true);	// re-enabled with no activator it stays off
+			Assert.False(howl.active || howl.gameObject.activeSelf);
 			GameObject temp = new GameObject("Temp");
 			List<Object> activators = (List<Object>)typeof(ActiveAbility).GetField("activators", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(howl);
 			howl.AddActivator(temp);

@@ -179,7 +179,10 @@ namespace Game.Tests
 			Assert.InRange(Play.Ab<Endurance>().Value, 75f, 78f);
 			Assert.Contains("not interactable", TestKit.Do("click btnSuperAttack"));
 			TestKit.Do("wait 10");
+			UnityEngine.Object.Destroy(prey.animal.gameObject);	// the killed prey goes before the trigger sees it leave
+			EngineHost.Step();
 			Assert.Contains("clicked", TestKit.Do("click btnSuperAttack"));
+			Assert.Equal(0f, predator.Value);
 		}
 
 		[Fact]
@@ -392,6 +395,9 @@ namespace Game.Tests
 			starved.childsBirthTime = Time.time - 90;
 			TestKit.Do("wait 0.2");
 			Assert.True(starved.animal == null);
+			Play.Press("btnGrab", 1);
+			Assert.Equal("Release", Play.Ab<GrabAbility>().buttonImage.sprite.name);	// no young left to feed
+			Play.Press("btnGrab", 1);
 			Play.Press("btnGroup", 1);
 			Play.Reenter(GameObject.Find("Home").transform);
 			Play.Press("btnMakeChild", 1);
@@ -403,6 +409,7 @@ namespace Game.Tests
 			Assert.Empty(Play.Ab<GetAllysAbility>().allies);
 			Assert.Equal(200, Gm.scores);
 			Assert.True(Play.On("ChildsTimerBar"));
+			Play.Reenter(p);	// steps away and back, so the young is listed before the food
 			for (int i = 0; i < 3; i++)
 			{
 				Play.Reenter(UnityEngine.Object.FindObjectsOfType<Food>().First(f => f.transform.parent != null && f.transform.parent.name == "Food" && f.transform.position.magnitude < 3));
@@ -416,6 +423,8 @@ namespace Game.Tests
 			Play.Press("btnGroup", 1);
 			Assert.Contains(child.GetAbility<AllyAbility>(), Play.Ab<GetAllysAbility>().allies);
 			Assert.Equal(0, PlayerPrefs.GetInt("grownChildsCount"));
+			Play.Press("btnGrab", 1);
+			Assert.Equal("Release", Play.Ab<GrabAbility>().buttonImage.sprite.name);	// no young left to feed
 		}
 
 		[Fact]
@@ -431,15 +440,22 @@ namespace Game.Tests
 			TestKit.Do("wait 3");
 			Assert.True(chase.activated);
 			Assert.False(predator.GetAbility<PeacefulAbility>().active);
+			prey.transform.position = predator.transform.position + new Vector3(1.5f, 0, 0);	// in its reach as it gives up
+			TestKit.Do("wait 0.1");
 			p.transform.position = new Vector3(0, 0, 14);
 			TestKit.Do("wait 1");
 			Assert.False(chase.activated);
 			Assert.True(predator.GetAbility<PeacefulAbility>().active);
+			prey.transform.position = new Vector3(20, 0, 20);
 			Bot neutral = Play.Bring("Neutral", p.transform.position - new Vector3(0, 0, 1.5f));
 			Assert.False(neutral.GetAbility<AgressiveAbility>().active);
 			Play.Press("btnAttack", 1);
 			TestKit.Do("wait 1");
 			Assert.True(neutral.GetAbility<AgressiveAbility>().activated);
+			p.transform.position = predator.transform.position + new Vector3(0, 0, 8);
+			TestKit.Do("wait 1");
+			Assert.True(chase.activated);
+			Assert.True(predator.GetAbility<MoveAbility>().active);	// nothing in reach: it comes on
 			Assert.Equal(Color.red, BotManager.Instance.bots.First(b => b.name == "Boss").mapMark.GetComponent<Renderer>().material.color);
 			Assert.Equal(Color.yellow, BotManager.Instance.bots.First(b => b.name == "Female(Clone)").mapMark.GetComponent<Renderer>().material.color);
 		}
