@@ -94,9 +94,7 @@ public class Mission : MonoBehaviour
 		// Running past the last task adds a new one and activates it.
 		if(currentTask >= tasks.Count) {
 			Generate();
-			tasks[currentTask].Activate();
-		} else  {
-			tasks[currentTask].Activate();
 		}
+		tasks[currentTask].Activate();
 	}
 }

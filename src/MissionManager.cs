@@ -45,8 +45,9 @@ public class MissionManager : MonoBehaviour
         {
             pauseMissionName.text = "Free play";
         }
-        if (!PlayerPrefs.HasKey("Mission_"+mission.gameObject.GetComponent<Mission>().name+"_progress"))
-            PlayerPrefs.SetInt("Mission_"+mission.gameObject.GetComponent<Mission>().name+"_progress", 0);
+        string progressKey = "Mission_"+mission.gameObject.GetComponent<Mission>().name+"_progress";
+        if (!PlayerPrefs.HasKey(progressKey))
+            PlayerPrefs.SetInt(progressKey, 0);
 
         // Only the child mission whose index matches the saved "currentLevel" stays active; an
         // index out of range leaves every level inactive.

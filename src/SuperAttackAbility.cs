@@ -41,10 +41,6 @@ public class SuperAttackAbility : ActiveAbility
             RemoveActivator(this);
             button.gameObject.SetActive(true);
         }
-        else if (attackAbility.active)
-        {
-            AddActivator(this);
-        }
     }
 
 	public override void Act ()
