@@ -79,7 +79,7 @@ public class GamePrefabs : MonoBehaviour
 		void SpawnItem(Transform point)
 		{
 			var rot = randomYRotation ? QuaternionExtensions.RandomYRotation() : point.rotation;
-			var go = GameObject.Instantiate(items.RandomItem(), point.position, rot) as GameObject;
+			var go = GameObject.Instantiate(items.RandomItem(), point.position, rot);
 			go.transform.parent = container;
 
 			if(!string.Equals(tag, string.Empty)){

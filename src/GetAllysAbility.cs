@@ -40,7 +40,7 @@ public class GetAllysAbility : ActiveAbility {
 		} 
 		// If childsCount is at least alliesCount, nothing is spawned.
 		for (int i = childsCount; i < alliesCount; i++) {
-			GameObject newAlly = Instantiate (GamePrefabs.Instance.allys.RandomItem (), this.animal.transform.position.RandomizeXZ (2f), this.animal.transform.rotation) as GameObject;
+			GameObject newAlly = Instantiate (GamePrefabs.Instance.allys.RandomItem (), this.animal.transform.position.RandomizeXZ (2f), this.animal.transform.rotation);
 			Animal animal = newAlly.GetComponent<Animal> ();
 			AllyAbility allyA = animal.GetAbility<AllyAbility> ();
 			allyA.ForceStart ();

@@ -21,7 +21,7 @@ public class HighlightNearestFace : MonoBehaviour
 	void Start()
 	{
 		// create a plane to walk around on
-		target = (pb_Object) pb_ShapeGenerator.PlaneGenerator(travel,travel,25,25,Axis.Up, false);
+		target = pb_ShapeGenerator.PlaneGenerator(travel,travel,25,25,Axis.Up, false);
 		// tell it to use the default material
 		target.SetFaceMaterial(target.faces, pb_Constant.DefaultMaterial);
 		// move it so that the corner is at 0,0,0

@@ -280,7 +280,7 @@ public class MakeChildAbility : ActiveAbility
         // Spawned within one unit of the player and lifted 0.1 so it does not start inside the
         // ground.
         Vector3 position = animal.transform.position.RandomizeXZ(1f) + 0.1f * Vector3.up;
-        GameObject childGo = (GameObject)Instantiate(GamePrefabs.Instance.childBot, position, Quaternion.identity);
+        GameObject childGo = Instantiate(GamePrefabs.Instance.childBot, position, Quaternion.identity);
         Animal child = childGo.GetComponent<Animal>();
         
         ChildAbility childAbility = child.GetAbility<ChildAbility>();

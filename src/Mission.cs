@@ -83,7 +83,7 @@ public class Mission : MonoBehaviour
 		{
 			curr = MissionManager.Instance.availableTasks.RandomItem();
 		}
-		tasks.Add(new Task(curr, (int)Mathf.Sqrt((float)difficulty)));
+		tasks.Add(new Task(curr, (int)Mathf.Sqrt(difficulty)));
 		prev = curr;
 	}
 

@@ -22,7 +22,7 @@ public class RagdollLoader : MonoBehaviour {
 
 	public Transform Load ()
 	{
-		newModel = (GameObject)Instantiate(ragdoll, transform.position, transform.rotation);
+		newModel = Instantiate(ragdoll, transform.position, transform.rotation);
 		newModel.transform.parent = transform.parent;
 
 		Transform[] parts = GetComponentsInChildren<Transform>();
@@ -42,7 +42,7 @@ public class RagdollLoader : MonoBehaviour {
 			// null.
 			if(newParts[i].name.Contains("Hips") || newParts[i].name.Contains("hips"))
 			{
-				needTransform = (Transform)newParts[i];
+				needTransform = newParts[i];
 			}
 		}
 

@@ -40,7 +40,7 @@ public class ScrollViewHelper : MonoBehaviour
 	public void ScrollRight ()
 	{
 		// For example, 3 items out of 12 moves the target by 0.25 per step.
-		scrollTarget += (float)itemsPerScroll / (float)totalItems;
+		scrollTarget += (float)itemsPerScroll / totalItems;
 		if(scrollTarget > 1)
 		{
 			scrollTarget = 1;
@@ -50,7 +50,7 @@ public class ScrollViewHelper : MonoBehaviour
 	
 	public void ScrollLeft ()
 	{
-		scrollTarget -= (float)itemsPerScroll / (float)totalItems;
+		scrollTarget -= (float)itemsPerScroll / totalItems;
 		if(scrollTarget < 0)
 		{
 			scrollTarget = 0;

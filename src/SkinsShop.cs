@@ -56,7 +56,7 @@ public class SkinsShop : MonoBehaviour
             skinsItems[0] = templateSkin;
             for (int i = 1; i < skins.Length; i++)
             {
-                skinsItems[i] = Instantiate(templateSkin) as SkinShopItem;
+                skinsItems[i] = Instantiate(templateSkin);
                 skinsItems[i].transform.parent = t;
                 skinsItems[i].transform.localScale = templateSkin.transform.localScale;
                 skinsItems[i].skin = skins[i];

@@ -8,7 +8,7 @@ public class StatAbility : PassiveAbility {
 	private float				value;
 	public float				Value {
 		get {
-			return (float)value;
+			return value;
 		}
 		set {
 			if (!inMenu) {
@@ -33,7 +33,7 @@ public class StatAbility : PassiveAbility {
 				// Only the player's bar is updated; the fill is value/max, so 25 of 100 gives
 				// 0.25.
 				if (playerAbility)
-					statBar.FillAmount = (float)this.value / (float)maxValue;
+					statBar.FillAmount = this.value / maxValue;
 			}
 		}
 	}

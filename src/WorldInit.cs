@@ -46,7 +46,7 @@ public class WorldInit : MonoBehaviour
             //Не создавать объект, если список созданных объектов уже содержит этот префаб
             if (!instantiatedObjects.Contains(dontDestroyOnLoadPrefabs[i]))
             {
-                GameObject go = (GameObject)Instantiate(dontDestroyOnLoadPrefabs[i]);
+                GameObject go = Instantiate(dontDestroyOnLoadPrefabs[i]);
                 DontDestroyOnLoad(go);
                 // The prefab is recorded, not its instance, so the Contains check above matches
                 // the same prefab on later scene loads.
@@ -60,7 +60,7 @@ public class WorldInit : MonoBehaviour
             // Null entries in the array are skipped.
             if (prefabs[i] != null)
             {
-                GameObject go = (GameObject)Instantiate(prefabs[i]);
+                GameObject go = Instantiate(prefabs[i]);
             }
         }
 

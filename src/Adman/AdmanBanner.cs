@@ -66,8 +66,7 @@ namespace Adman {
 			// uGUI buttons get no clicks without an EventSystem, so one is created only when the
 			// scene has none.
 			if (UnityEngine.Object.FindObjectOfType<EventSystem>() == null) {
-				GameObject gameObject = new GameObject("EventSystem", new Type[]{(typeof(EventSystem))
-				});
+				GameObject gameObject = new GameObject("EventSystem", new Type[]{typeof(EventSystem)});
 				gameObject.AddComponent<StandaloneInputModule>();
 			}
 			this.items = new Dictionary<string, GameObject>();
@@ -149,7 +148,7 @@ namespace Adman {
 					// shrink it by the overlap plus one ButtonSpacing so they do not cover each
 					// other.
 					if (bannerBottom < controlsTop) {
-						num = num - (overlap + (float)AdmanBanner.ButtonSpacing);
+						num = num - (overlap + AdmanBanner.ButtonSpacing);
 					}
 					Image image = this.items["banner"].GetComponent<Image>();
 					AdmanBanner.ResizeBanner(image, new Vector2(num, num));
@@ -167,7 +166,7 @@ namespace Adman {
 					// widths and a spacing.
 					num = rect.height - rect.height * AdmanBanner.Spacing * 2f;
 					if (num > rect.width * 0.75f) {
-						num = num - component.rect.width * 2f - (float)AdmanBanner.ButtonSpacing;
+						num = num - component.rect.width * 2f - AdmanBanner.ButtonSpacing;
 					}
 					num2 = num;
 					Image component3 = this.items["banner"].GetComponent<Image>();
@@ -228,13 +227,13 @@ namespace Adman {
 				double? skipTime = this.data.settings.skipTime;
 				// Close appears only when skipping is allowed and a skip time is set, and the
 				// button exists.
-				if (this.data.settings.allowSkip && skipTime.HasValue && Math.Floor((double)time) >= skipTime.GetValueOrDefault() && this.items.ContainsKey("close")) {
+				if (this.data.settings.allowSkip && skipTime.HasValue && Math.Floor(time) >= skipTime.GetValueOrDefault() && this.items.ContainsKey("close")) {
 					this.items["close"].SetActive(true);
 				}
 				// Each quartile fires when the time is within ±0.5 s of its mark. With 0.8 s
 				// polling the mark may be hit once or twice, e.g. for a 20 s clip, first quartile
 				// covers 4.5–5.5 s.
-				float single = (float)this.source.clip.length * 0.25f;
+				float single = this.source.clip.length * 0.25f;
 				if (time >= single - 0.5f && time <= single + 0.5f) {
 					this.SendStatEvent(AdmanStat.FirstQuartile);
 				}
@@ -253,11 +252,11 @@ namespace Adman {
 				}
 				// Remaining whole seconds are zero-padded to two digits: 25.6 s left shows
 				// "00:25", 7.2 s shows "00:07".
-				if (Math.Floor((double)(this.source.clip.length - time)) >= 10) {
-					this.timer.text = string.Concat("00:", Math.Floor((double)(this.source.clip.length - time)));
+				if (Math.Floor(this.source.clip.length - time) >= 10) {
+					this.timer.text = string.Concat("00:", Math.Floor(this.source.clip.length - time));
 				}
 				else {
-					this.timer.text = string.Concat("00:0", Math.Floor((double)(this.source.clip.length - time)));
+					this.timer.text = string.Concat("00:0", Math.Floor(this.source.clip.length - time));
 				}
 				this.parent.StartCoroutine(Timer.Start(0.8f, false, () => this.StartPlayProgressUpdater()));
 			}
@@ -303,7 +302,7 @@ namespace Adman {
 		/// </summary>
 		protected void DrawBanner(int x, int y, int layer) {
 			try {
-				this.DrawBanner(new Rect((float)x, (float)y, (float)this.data.banner.width, (float)this.data.banner.height), layer);
+				this.DrawBanner(new Rect(x, y, this.data.banner.width, this.data.banner.height), layer);
 			}
 			catch (NullReferenceException) {
 				if (this.data.sound != null && this.data.sound.src != null) {
@@ -314,7 +313,7 @@ namespace Adman {
 
 		protected void DrawBanner(int x, int y, string sortingLayer) {
 			try {
-				this.DrawBanner(new Rect((float)x, (float)y, (float)this.data.banner.width, (float)this.data.banner.height), sortingLayer);
+				this.DrawBanner(new Rect(x, y, this.data.banner.width, this.data.banner.height), sortingLayer);
 			}
 			catch (NullReferenceException) {
 				if (this.data.sound != null && this.data.sound.src != null) {
@@ -325,7 +324,7 @@ namespace Adman {
 
 		protected void DrawBanner(int x, int y, int layer, string sortingLayer) {
 			try {
-				this.DrawBanner(new Rect((float)x, (float)y, (float)this.data.banner.width, (float)this.data.banner.height), layer, sortingLayer);
+				this.DrawBanner(new Rect(x, y, this.data.banner.width, this.data.banner.height), layer, sortingLayer);
 			}
 			catch (NullReferenceException) {
 				if (this.data.sound != null && this.data.sound.src != null) {
@@ -425,15 +424,15 @@ namespace Adman {
 			}
 			this.timer.transform.SetParent(component.transform);
 			if (this.source.clip.length >= 10f) {
-				this.timer.text = string.Concat("00:", Math.Floor((double)this.source.clip.length));
+				this.timer.text = string.Concat("00:", Math.Floor(this.source.clip.length));
 			}
 			else {
-				this.timer.text = string.Concat("00:0", Math.Floor((double)this.source.clip.length));
+				this.timer.text = string.Concat("00:0", Math.Floor(this.source.clip.length));
 			}
 			this.timer.font = Resources.GetBuiltinResource(typeof(Font), "Arial.ttf") as Font;
 			// ScaleFactor 0.6 gives font size 53 and a timer box height of 63.
 			this.timer.fontSize = (int)(AdmanBanner.ScaleFactor * 100f) - 7;
-			this.items["timer"].GetComponent<RectTransform>().sizeDelta = new Vector2(160f, (float)((int)(AdmanBanner.ScaleFactor * 100f) + 3));
+			this.items["timer"].GetComponent<RectTransform>().sizeDelta = new Vector2(160f, (int)(AdmanBanner.ScaleFactor * 100f) + 3);
 			this.SetAnchors(this.items["timer"], 0.5f, 0f, 0.5f, 0f);
 			// Layout runs only after every item exists, because Compose looks items up by key.
 			this.Compose();
@@ -461,17 +460,17 @@ namespace Adman {
 			RectTransform component = this.items["canvas"].GetComponent<RectTransform>();
 			Texture2D texture2D = new Texture2D((int)component.rect.width, (int)component.rect.height);
 			Color[] pixels = texture2D.GetPixels();
-			for (int i = 0; i < (int)pixels.Length; i++) {
+			for (int i = 0; i < pixels.Length; i++) {
 				pixels[i] = new Color(0f, 0f, 0f, 0.7f);
 			}
 			texture2D.SetPixels(pixels);
 			texture2D.Apply();
-			img.sprite = Sprite.Create(texture2D, new Rect(0f, 0f, (float)((int)component.rect.width), (float)((int)component.rect.height)), new Vector2(0f, 0f));
+			img.sprite = Sprite.Create(texture2D, new Rect(0f, 0f, (int)component.rect.width, (int)component.rect.height), new Vector2(0f, 0f));
 			img.rectTransform.sizeDelta = new Vector2(component.rect.width, component.rect.height);
 		}
 
 		private void UpdateTexture(Image el, Texture2D texture) {
-			el.sprite = Sprite.Create(texture, new Rect(0f, 0f, (float)texture.width, (float)texture.height), new Vector2(0f, 0f));
+			el.sprite = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), new Vector2(0f, 0f));
 		}
 
 		/// <summary>
@@ -508,7 +507,7 @@ namespace Adman {
 				image = obj.AddComponent<Image>();
 			}
 			image.transform.SetParent(t);
-			image.sprite = Sprite.Create(texture, new Rect(0f, 0f, (float)texture.width, (float)texture.height), new Vector2(0f, 0f));
+			image.sprite = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), new Vector2(0f, 0f));
 			component.targetGraphic = image;
 		}
 
@@ -560,7 +559,7 @@ namespace Adman {
 
 		public void ShowBanner(int x, int y, int layer) {
 			try {
-				this.ShowBanner(new Rect((float)x, (float)y, (float)this.data.banner.width, (float)this.data.banner.height), layer);
+				this.ShowBanner(new Rect(x, y, this.data.banner.width, this.data.banner.height), layer);
 			}
 			catch (NullReferenceException) {
 				if (this.data.sound == null || this.data.sound.src == null) {
@@ -572,7 +571,7 @@ namespace Adman {
 
 		public void ShowBanner(int x, int y, int layer, string sortingLayer) {
 			try {
-				this.ShowBanner(new Rect((float)x, (float)y, (float)this.data.banner.width, (float)this.data.banner.height), layer, sortingLayer);
+				this.ShowBanner(new Rect(x, y, this.data.banner.width, this.data.banner.height), layer, sortingLayer);
 			}
 			catch (NullReferenceException) {
 				if (this.data.sound == null || this.data.sound.src == null) {

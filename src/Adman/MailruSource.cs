@@ -257,7 +257,7 @@ namespace Adman
             }
             AdmanStatData stat = GetStatEvents(element.GetField("settings"));
             // A missing skipTime becomes -1.0.
-            AdmanSettingsData settings = new AdmanSettingsData(GetAsBool(values, "allowSkip"), (double)GetAsInt(values, "skipTime"));
+            AdmanSettingsData settings = new AdmanSettingsData(GetAsBool(values, "allowSkip"), GetAsInt(values, "skipTime"));
             return new AdmanData(null, GetAsString(values, "urlToNavigateOnClick"), GetAsString(values, "adText"), sound, banner, stat, settings);
         }
 
