@@ -65,8 +65,7 @@ public class AbilitiesShop : MonoBehaviour
     /// </summary>
     string AbilityName(Ability ability, int skin)
     {
-        string name = "Ability_" + ability.GetType().FullName + "_skin" + selectedSkin;
-        return name; ;
+        return "Ability_" + ability.GetType().FullName + "_skin" + selectedSkin;
     }
 
     void LoadPlayerPrefs()

@@ -48,7 +48,6 @@ public class EatAbility : ActiveAbility
 		if(food != null && isEating == true)
 		{
 			animal.animator.SetTrigger("eating");
-			var p = food.progress;
 			// At eatSpeed 10 and a 0.02 s frame, this asks for 0.2 units, and the returned d
 			// scales the gains below.
 			var d = food.Eat(this, eatSpeed * Time.deltaTime);

@@ -66,7 +66,6 @@ public class FlyAbility : MoveAbility {
 		currentFlySpeed = Mathf.Lerp (currentFlySpeed, flyForward ? flySpeed : 0, Time.deltaTime*4);
 		Vector3 dir = animal.transform.forward.normalized * currentFlySpeed * moveSpeed;
 		Vector3 newRot = Vector3.up* move.moveDirection.x * 50 * Time.deltaTime;
-		Vector3 newXRot = -Vector3.right * move.moveDirection.y * 50 * Time.deltaTime;
 
 		// refreshTime comes from the passive refresh loop, so the step scales with the tick
 		// length.
@@ -74,7 +73,7 @@ public class FlyAbility : MoveAbility {
 		animal.transform.position += velocity;
 		animal.transform.Rotate (-move.moveDirection.y, 0, 0);
 		animal.transform.eulerAngles += newRot;
-		animal.animator.SetFloat ("moveForward", 1 * speedMultiplyer);
+		animal.animator.SetFloat ("moveForward", speedMultiplyer);
 		if (animal.name == "Player")
 		{
 			animal.animator.SetFloat ("rotateUpDown", -move.moveDirection.y);

@@ -87,8 +87,7 @@ public class GamePrefabs : MonoBehaviour
 			}
 
 
-			var s = new Spawned(go, point);
-			spawned.Add(s);
+			spawned.Add(new Spawned(go, point));
 			usefulPoints.Remove(point);
 		}
 

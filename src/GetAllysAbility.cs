@@ -29,8 +29,7 @@ public class GetAllysAbility : ActiveAbility {
 		int childsCount = PlayerPrefs.GetInt ("childsCount");
 		alliesCount = PlayerPrefs.GetInt ("alliesCount");
 		if (makeChildAbility != null) {
-			ChildAbility[] a = FindObjectsOfType<ChildAbility> ();
-			foreach (var c in a) {
+			foreach (var c in FindObjectsOfType<ChildAbility> ()) {
 				AllyAbility allyA = c.GetAbility<AllyAbility> ();
 				if (allyA != null) {
 					allyA.SetAlly (animal);

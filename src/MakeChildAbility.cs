@@ -85,8 +85,7 @@ public class MakeChildAbility : ActiveAbility
             grownChild.ForceStart();
             grownChild.animal.transform.position = pos;
 
-            GrownChild child = new GrownChild(grownChild, pos);
-            grownChilds.Add(child);
+            grownChilds.Add(new GrownChild(grownChild, pos));
 
             // GrowUp is called after the position is set and the entry is recorded.
             grownChild.GrowUp();
@@ -100,8 +99,7 @@ public class MakeChildAbility : ActiveAbility
     {
         //add and save in playerprefs
         var grownChildsCount = PlayerPrefs.GetInt("grownChildsCount");
-        var grownChild2 = new GrownChild(grownChild, grownChild.animal.transform.position);
-        grownChilds.Add(grownChild2);
+        grownChilds.Add(new GrownChild(grownChild, grownChild.animal.transform.position));
         // The count is bumped from the stored value, not from the list size, so it can differ from
         // grownChilds.Count if the two ever get out of step.
         PlayerPrefs.SetInt("grownChildsCount", grownChildsCount + 1);
@@ -121,7 +119,6 @@ public class MakeChildAbility : ActiveAbility
     {
         //delete and save in playerprefs
         var grownChildsCount = PlayerPrefs.GetInt("grownChildsCount");
-        var grownChild2 = new GrownChild(grownChild, grownChild.animal.transform.position);
         for (int i = 0; i < grownChilds.Count; i++)
         {
             if (grownChilds[i].child == grownChild)
@@ -239,10 +236,9 @@ public class MakeChildAbility : ActiveAbility
         yield return new WaitForSeconds(4f);
         UIController.Instance.FadeTo(new Color(0, 0, 0, 0), 1f);
 
-        int childCount = childsPerBirth;
         // Overwrites childsCount with this birth's size rather than adding to it.
         childsCount = childsPerBirth;
-        if (childCount > 0)
+        if (childsPerBirth > 0)
         {
             for (int i = 0; i < childsCount; i++)
             {

@@ -83,13 +83,11 @@ public class MecanimHelper : MonoBehaviour {
 	IEnumerator ChangeAnimState (AnimToSet animToSet, float time)
 	{
 		yield return new WaitForSeconds (time);
-		AnimToSet anim = animToSet;
-		
 		// The Animator may have been destroyed during the wait, so the reset is skipped rather
 		// than written to a dead object.
-		if (anim.animator != null)
+		if (animToSet.animator != null)
 		{
-			anim.animator.SetBool (anim.name, anim.boolValue);
+			animToSet.animator.SetBool (animToSet.name, animToSet.boolValue);
 		}
 	}
 }

@@ -31,10 +31,8 @@ public class SmoothFollow : MonoBehaviour
         // Lerp with deltaTime times damping gives frame-rate-dependent easing; damping times
         // deltaTime above 1 overshoots.
         Vector3 currentPosition = Vector3.Lerp(transform.position, target.position, Time.deltaTime * positionDamping);
-        Vector3 targetRayPos = transform.position;
-        
         // Height follows at 30% of the horizontal damping, so vertical motion lags more.
-        currentPosition.y = Mathf.Lerp(targetRayPos.y, target.position.y, Time.deltaTime * positionDamping*0.3f);
+        currentPosition.y = Mathf.Lerp(transform.position.y, target.position.y, Time.deltaTime * positionDamping*0.3f);
 
         transform.position = currentPosition;
         // Rotation eases toward the target's full rotation.

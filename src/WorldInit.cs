@@ -60,7 +60,7 @@ public class WorldInit : MonoBehaviour
             // Null entries in the array are skipped.
             if (prefabs[i] != null)
             {
-                GameObject go = Instantiate(prefabs[i]);
+                Instantiate(prefabs[i]);
             }
         }
 

@@ -528,7 +528,7 @@ namespace Adman {
 			}
 			Canvas component = this.items["canvas"].GetComponent<Canvas>();
 			if (component != null) {
-				this.items["canvas"].GetComponent<Canvas>().renderMode = mode;
+				component.renderMode = mode;
 			}
 		}
 
@@ -620,7 +620,7 @@ namespace Adman {
 			if (component.sprite == null) {
 				return;
 			}
-			Rect rect = this.items["banner"].GetComponent<Image>().sprite.rect;
+			Rect rect = component.sprite.rect;
 			AdmanBanner.ResizeBanner(component, new Vector2(rect.width, rect.height), scale);
 		}
 

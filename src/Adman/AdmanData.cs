@@ -43,8 +43,7 @@ namespace Adman {
 				}
 				return string.Format("{0}, [{1}]", str, this.sound.ToString());
 			}
-			object[] objArray = new object[] { str, this.banner.ToString() };
-			return string.Format("{0}, [{1}]", objArray);
+			return string.Format("{0}, [{1}]", str, this.banner.ToString());
 		}
 	}
 }

@@ -242,8 +242,7 @@ namespace Adman
             // Only the first timeline item is used.
             timelinObj = timelinObj[0];
             Dictionary<string, JSONObject> values = new Dictionary<string, JSONObject>();
-            int count;
-            for (count = 0; count < timelinObj.Count; count++)
+            for (int count = 0; count < timelinObj.Count; count++)
             {
                 // A repeated key makes Dictionary.Add throw, which ends as a Fail.
                 values.Add(timelinObj.keys[count], timelinObj[count]);

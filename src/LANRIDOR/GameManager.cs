@@ -332,7 +332,6 @@ namespace LANRIDOR
 			float t = Time.realtimeSinceStartup + duration;
 			while(t > Time.realtimeSinceStartup)
 			{
-				float progress = duration - t + Time.realtimeSinceStartup;
 				yield return 0;
 			}
 		}
