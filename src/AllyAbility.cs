@@ -71,7 +71,7 @@ public class AllyAbility : PassiveAbility
 		else
 		{
 			
-			bool allyIsDeside = false;
+			bool allyIsBeside = false;
 			// Sweeping a sphere of allyDefenseRadius upward by the same distance collects
 			// colliders on allyDefenseMask around and above the animal.
 			RaycastHit[] hits = Physics.SphereCastAll(animal.transform.position, 
@@ -95,14 +95,14 @@ public class AllyAbility : PassiveAbility
 					}
 					else if(otherAnimal == ally)
 					{
-						allyIsDeside = true;
+						allyIsBeside = true;
 					}
 				}
 			}
 			
 			// When the ally is not among the hits, this overrides any aggressive target chosen
 			// above and heads back to the ally.
-			if(!allyIsDeside)
+			if(!allyIsBeside)
 			{
 				move.moveDirection = ally.transform.position;
 			}

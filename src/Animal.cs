@@ -90,15 +90,15 @@ public class Animal : MonoBehaviour
         }
         else
         {
-            foreach (Ability a1 in abilities)
+            foreach (Ability candidate in abilities)
             {
                 try
                 {
-                    T a2 = a1 as T;
-                    if (a2 != null)
+                    T typed = candidate as T;
+                    if (typed != null)
                     {
-                        abilitiesDictionary.Add(typeof(T), a2);
-                        return a2;
+                        abilitiesDictionary.Add(typeof(T), typed);
+                        return typed;
                     }
                 }
                 catch (Exception) { }

@@ -118,10 +118,10 @@ public class Health : StatAbility
 
                     if (ally.isAlly)
                     {
-                        var getAllysAblitity = Player.Instance.GetAbility<GetAllysAbility>();
-                        getAllysAblitity.allies.Remove(ally);
-                        getAllysAblitity.alliesCount--;
-                        PlayerPrefs.SetInt("alliesCount", getAllysAblitity.alliesCount);
+                        var playerGetAllysAbility = Player.Instance.GetAbility<GetAllysAbility>();
+                        playerGetAllysAbility.allies.Remove(ally);
+                        playerGetAllysAbility.alliesCount--;
+                        PlayerPrefs.SetInt("alliesCount", playerGetAllysAbility.alliesCount);
                     }
                 }
             }

@@ -56,8 +56,8 @@ public class MakeChildAbility : ActiveAbility
         // were left.
         for (int i = 0; i < childsCount; i++)
         {
-            ChildAbility chiild = MakeChild(null);
-            chiild.animal.transform.position = chiild.animal.transform.position.RandomizeXZ(1f);
+            ChildAbility child = MakeChild(null);
+            child.animal.transform.position = child.animal.transform.position.RandomizeXZ(1f);
         }
         foreach (var child in childs)
         {
@@ -65,14 +65,14 @@ public class MakeChildAbility : ActiveAbility
         }
 
         //load grown childs
-        LoadGrownsChilds();
+        LoadGrownChilds();
 
         // On load any saved young are grown at once instead of waiting to be fed again.
         if (childs.Count > 0)
             StartGrowUp();
     }
 
-    public void LoadGrownsChilds()
+    public void LoadGrownChilds()
     {
         // Each grown child is stored as "grownChild_i" for i from 0 to grownChildsCount minus one,
         // holding its position as text.
@@ -182,11 +182,11 @@ public class MakeChildAbility : ActiveAbility
             bool femaleFound = false;
             foreach (var ally in getAllysAbility.allies)
             {
-                var moveAbility = ally.GetAbility<AllyAbility>();
+                var allyAbility = ally.GetAbility<AllyAbility>();
                 var child = ally.GetAbility<ChildAbility>();
                 // An ally only counts as a female if its AllyAbility is active and it is not
                 // itself a child.
-                if (moveAbility == null || !moveAbility.gameObject.activeSelf || child != null)
+                if (allyAbility == null || !allyAbility.gameObject.activeSelf || child != null)
                     continue;
 
                 femaleFound = true;

@@ -16,9 +16,9 @@ public class MecanimHelper : MonoBehaviour {
 	{
 		if(instance == null)
 		{
-			MecanimHelper go = new GameObject("MecanimHelper").AddComponent<MecanimHelper>();
-			go.Awake();
-			return go;
+			MecanimHelper helper = new GameObject("MecanimHelper").AddComponent<MecanimHelper>();
+			helper.Awake();
+			return helper;
 		}
 		else
 		{

@@ -131,8 +131,8 @@ public class MoveAbility : PassiveAbility
         base.OnDeactivate();
 
         // Resets the model's local tilt and offset so a deactivated animal does not stay banked.
-        Transform transform = animal.animator.transform;
-        transform.localRotation = Quaternion.identity;
-        transform.localPosition = Vector3.zero;
+        Transform modelTransform = animal.animator.transform;
+        modelTransform.localRotation = Quaternion.identity;
+        modelTransform.localPosition = Vector3.zero;
     }
 }

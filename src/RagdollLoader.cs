@@ -28,7 +28,7 @@ public class RagdollLoader : MonoBehaviour {
 		Transform[] parts = GetComponentsInChildren<Transform>();
 		Transform[] newParts = newModel.GetComponentsInChildren<Transform>();
 		
-		Transform needTransform = null;
+		Transform hips = null;
 
 		// Transforms are paired by index. Both hierarchies must list bones in the same order, and
 		// the prefab needs at least as many transforms as this object.
@@ -42,12 +42,12 @@ public class RagdollLoader : MonoBehaviour {
 			// null.
 			if(newParts[i].name.Contains("Hips") || newParts[i].name.Contains("hips"))
 			{
-				needTransform = newParts[i];
+				hips = newParts[i];
 			}
 		}
 
 		gameObject.SetActive(false);
-		return needTransform;
+		return hips;
 	}
 
 	public void ExplosionLoad (Vector3 explosionPosition, float explosionForce)
@@ -63,16 +63,16 @@ public class RagdollLoader : MonoBehaviour {
 
 	public void PunchLoad (Vector3 explosionPosition, float explosionForce)
 	{
-		Transform needForce = Load ();
+		Transform hips = Load ();
 
-		if(needForce != null)
+		if(hips != null)
 		{
-			Rigidbody rb = needForce.GetComponent<Rigidbody>();
+			Rigidbody rb = hips.GetComponent<Rigidbody>();
 			if(rb != null)
 			{
 				// For example, a hit at (0,0,0) with hips at (0,1,0) and force 5 gives a velocity
 				// of (0,5,0).
-				rb.velocity = (needForce.position - explosionPosition).normalized * explosionForce;
+				rb.velocity = (hips.position - explosionPosition).normalized * explosionForce;
 			}
 		}
 	}

@@ -63,16 +63,16 @@ public class SleepAbility : ActiveAbility
         StartCoroutine(SleepCoroutine(forcedSleepRegen));
     }
 
-    IEnumerator SleepCoroutine(float sleepinnessRegen)
+    IEnumerator SleepCoroutine(float sleepinessRegen)
     {
         button.gameObject.SetActive(false);
 
         disabledAbilities = new List<Ability>();
         // A FlyAbility anywhere in the scene is exempt from being disabled.
-        var ability = FindObjectOfType(typeof(FlyAbility)) as FlyAbility;
+        var flyAbility = FindObjectOfType(typeof(FlyAbility)) as FlyAbility;
         foreach (var component in animal.abilities)
         {
-            if (component == this || !component.gameObject.activeSelf || component == ability)
+            if (component == this || !component.gameObject.activeSelf || component == flyAbility)
                 continue;
             
             disabledAbilities.Add(component);
@@ -93,7 +93,7 @@ public class SleepAbility : ActiveAbility
         Time.timeScale = 1f;
         UIController.Instance.FadeTo(new Color(0, 0, 0, 0), 1f);
 
-        sleepiness.Regen(sleepinnessRegen);
+        sleepiness.Regen(sleepinessRegen);
         // Sleep always restores full health, whatever the tiredness regen is.
         health.Value = health.maxValue;
 

@@ -48,7 +48,7 @@ public class TestAds : MonoBehaviour
         }
     }
  
-    void OnLoad(string id, bool succsess)
+    void OnLoad(string id, bool success)
     {
         // Callbacks for other books are ignored.
         if (id == bookId)
@@ -58,7 +58,7 @@ public class TestAds : MonoBehaviour
             var characters = LANRIDORCloud.ReadSheet<CharInfo>(bookId, "characters");
             if (characters != null)
             {
-                charText.text += !succsess ? "<color=red>Облако недоступно</color>\nЗагружены данные из <b>файла</b>\n" : "Облако доступно\nЗагружены данные из <b>облака</b>\n";
+                charText.text += !success ? "<color=red>Облако недоступно</color>\nЗагружены данные из <b>файла</b>\n" : "Облако доступно\nЗагружены данные из <b>облака</b>\n";
                 for (int i = 0; i < characters.Length; i++)
                 {
                     charText.text += i + " - " + characters[i].name + " (" + characters[i].age + ") <color=red>" + characters[i].health + "</color>\n";
@@ -66,7 +66,7 @@ public class TestAds : MonoBehaviour
             }
             else
             {
-                charText.text += !succsess ? "<color=red>Облако недоступно</color>\nДанных в файле нет\n" : "Облако доступно\nДанных нет\n";
+                charText.text += !success ? "<color=red>Облако недоступно</color>\nДанных в файле нет\n" : "Облако доступно\nДанных нет\n";
             }
             balanceLoaded = true;
             if (adsLoaded)

@@ -68,10 +68,10 @@ public class WorldInit : MonoBehaviour
         if(randomSpawn != null && randomSpawn.Length > 0)
         {
             // RandomItem chooses one entry. If that entry is null, nothing is spawned.
-            GameObject go = randomSpawn.RandomItem();
-            if(go != null)
+            GameObject prefab = randomSpawn.RandomItem();
+            if(prefab != null)
             {
-                Instantiate(go);
+                Instantiate(prefab);
             }
         }
 

@@ -78,24 +78,24 @@ namespace Adman {
 		/// "rewind" already in items, or the dictionary lookup throws.
 		/// </summary>
 		private void ComposeControls(float ox) {
-			RectTransform component = this.items["action"].GetComponent<RectTransform>();
-			component.anchoredPosition = new Vector3(ox, this.Indent * 1.5f, 0f);
-			float y = component.anchoredPosition.y;
-			RectTransform component2 = this.items["timer"].GetComponent<RectTransform>();
+			RectTransform action = this.items["action"].GetComponent<RectTransform>();
+			action.anchoredPosition = new Vector3(ox, this.Indent * 1.5f, 0f);
+			float y = action.anchoredPosition.y;
+			RectTransform timerRect = this.items["timer"].GetComponent<RectTransform>();
 			// With Indent 48 the timer starts 48*1.4 = 67.2 to the right of ox, then is shifted by
 			// two thirds of its own width.
-			float num = ox + this.Indent * 1.4f;
-			float width = component2.rect.width;
-			component2.anchoredPosition = new Vector3(num + width * 2f / 3f, y, 0f);
-			RectTransform component3 = this.items["rewind"].GetComponent<RectTransform>();
+			float timerX = ox + this.Indent * 1.4f;
+			float width = timerRect.rect.width;
+			timerRect.anchoredPosition = new Vector3(timerX + width * 2f / 3f, y, 0f);
+			RectTransform rewind = this.items["rewind"].GetComponent<RectTransform>();
 			// Rewind sits left of ox by half the action width, plus Indent, plus its own width, so
 			// it clears the action button.
-			float num2 = component.rect.width / 2f + this.Indent + component3.rect.width;
-			component3.anchoredPosition = new Vector3(ox - num2, y, 0f);
+			float rewindOffset = action.rect.width / 2f + this.Indent + rewind.rect.width;
+			rewind.anchoredPosition = new Vector3(ox - rewindOffset, y, 0f);
 			if (this.items.ContainsKey("close")) {
-				component2 = this.items["close"].GetComponent<RectTransform>();
+				RectTransform close = this.items["close"].GetComponent<RectTransform>();
 				// Close is anchored to the top-right corner, so negative offsets move it inward.
-				component2.anchoredPosition = new Vector3(-this.Indent, -this.Indent * 1.2f, 0f);
+				close.anchoredPosition = new Vector3(-this.Indent, -this.Indent * 1.2f, 0f);
 			}
 		}
 
@@ -108,8 +108,7 @@ namespace Adman {
 		/// rotation. Requires "canvas" and "action" to exist.
 		/// </summary>
 		protected void Compose() {
-			float num;
-			float num2;
+			float bannerSide;
 			RectTransform component = this.items["canvas"].GetComponent<RectTransform>();
 			Rect rect = component.rect;
 			if (rect.width > rect.height) {
@@ -121,8 +120,8 @@ namespace Adman {
 			// The dimmed background only exists when banner data is present, and "close" is only
 			// added in that case, so its presence stands in for that.
 			if (this.items.ContainsKey("close")) {
-				Image component2 = this.items["background"].GetComponent<Image>();
-				AdmanBanner.ResizeBanner(component2, new Vector2(rect.width, rect.height));
+				Image background = this.items["background"].GetComponent<Image>();
+				AdmanBanner.ResizeBanner(background, new Vector2(rect.width, rect.height));
 			}
 			component = this.items["action"].GetComponent<RectTransform>();
 			// First pass uses a sixth of the action width as offset; landscape overrides it below
@@ -140,18 +139,18 @@ namespace Adman {
 					// Example: on a 1080-wide portrait canvas, available = 1080 - 10.8 = 1069.2,
 					// minus the action height gives the square banner side.
 					float available = side - side * AdmanBanner.Spacing;
-					num = available - component.rect.height;
-					float bannerBottom = rect.height / 2f - num / 2f;
+					bannerSide = available - component.rect.height;
+					float bannerBottom = rect.height / 2f - bannerSide / 2f;
 					float controlsTop = component.anchoredPosition.y + component.rect.height;
 					float overlap = controlsTop - bannerBottom;
 					// If the centred banner's bottom edge falls below the top of the controls,
 					// shrink it by the overlap plus one ButtonSpacing so they do not cover each
 					// other.
 					if (bannerBottom < controlsTop) {
-						num = num - (overlap + AdmanBanner.ButtonSpacing);
+						bannerSide = bannerSide - (overlap + AdmanBanner.ButtonSpacing);
 					}
 					Image image = this.items["banner"].GetComponent<Image>();
-					AdmanBanner.ResizeBanner(image, new Vector2(num, num));
+					AdmanBanner.ResizeBanner(image, new Vector2(bannerSide, bannerSide));
 					if (image != null) {
 						image.rectTransform.anchoredPosition = new Vector2(0f, 0f);
 					}
@@ -164,18 +163,17 @@ namespace Adman {
 					// Landscape banner is a square of the canvas height less 2% total margin; if
 					// that is wider than 75% of the canvas width it is reduced by two rewind
 					// widths and a spacing.
-					num = rect.height - rect.height * AdmanBanner.Spacing * 2f;
-					if (num > rect.width * 0.75f) {
-						num = num - component.rect.width * 2f - AdmanBanner.ButtonSpacing;
+					bannerSide = rect.height - rect.height * AdmanBanner.Spacing * 2f;
+					if (bannerSide > rect.width * 0.75f) {
+						bannerSide = bannerSide - component.rect.width * 2f - AdmanBanner.ButtonSpacing;
 					}
-					num2 = num;
-					Image component3 = this.items["banner"].GetComponent<Image>();
-					AdmanBanner.ResizeBanner(component3, new Vector2(num, num));
+					Image bannerImage = this.items["banner"].GetComponent<Image>();
+					AdmanBanner.ResizeBanner(bannerImage, new Vector2(bannerSide, bannerSide));
 					component = this.items["banner"].GetComponent<RectTransform>();
 					// Shifts the banner left so its edge sits 1% of the shorter screen side from
 					// the canvas edge.
-					num = rect.width / 2f - num2 / 2f - this.minDisplaySide * AdmanBanner.Spacing;
-					component.anchoredPosition = new Vector3(-num, component.anchoredPosition.y, 0f);
+					float offset = rect.width / 2f - bannerSide / 2f - this.minDisplaySide * AdmanBanner.Spacing;
+					component.anchoredPosition = new Vector3(-offset, component.anchoredPosition.y, 0f);
 					component = this.items["close"].GetComponent<RectTransform>();
 					component.anchoredPosition = new Vector2(-this.Indent * 1.3f, -this.Indent * 1.3f);
 				}
@@ -233,17 +231,17 @@ namespace Adman {
 				// Each quartile fires when the time is within ±0.5 s of its mark. With 0.8 s
 				// polling the mark may be hit once or twice, e.g. for a 20 s clip, first quartile
 				// covers 4.5–5.5 s.
-				float single = this.source.clip.length * 0.25f;
-				if (time >= single - 0.5f && time <= single + 0.5f) {
+				float mark = this.source.clip.length * 0.25f;
+				if (time >= mark - 0.5f && time <= mark + 0.5f) {
 					this.SendStatEvent(AdmanStat.FirstQuartile);
 				}
-				single = this.source.clip.length * 0.5f;
-				if (time >= single - 0.5f && time <= single + 0.5f) {
+				mark = this.source.clip.length * 0.5f;
+				if (time >= mark - 0.5f && time <= mark + 0.5f) {
 					this.SendStatEvent(AdmanStat.SecondQuartile);
 					this.SendStatEvent(AdmanStat.Midpoint);
 				}
-				single = this.source.clip.length * 0.75f;
-				if (time >= single - 0.5f && time <= single + 0.5f) {
+				mark = this.source.clip.length * 0.75f;
+				if (time >= mark - 0.5f && time <= mark + 0.5f) {
 					this.SendStatEvent(AdmanStat.ThirdQuartile);
 				}
 				this.positionValue = time;
@@ -457,16 +455,16 @@ namespace Adman {
 		/// Fills a canvas-sized texture with black at 70% alpha to dim the game behind the ad.
 		/// </summary>
 		private void AddTexture(Image img) {
-			RectTransform component = this.items["canvas"].GetComponent<RectTransform>();
-			Texture2D texture2D = new Texture2D((int)component.rect.width, (int)component.rect.height);
-			Color[] pixels = texture2D.GetPixels();
+			RectTransform canvasRect = this.items["canvas"].GetComponent<RectTransform>();
+			Texture2D texture = new Texture2D((int)canvasRect.rect.width, (int)canvasRect.rect.height);
+			Color[] pixels = texture.GetPixels();
 			for (int i = 0; i < pixels.Length; i++) {
 				pixels[i] = new Color(0f, 0f, 0f, 0.7f);
 			}
-			texture2D.SetPixels(pixels);
-			texture2D.Apply();
-			img.sprite = Sprite.Create(texture2D, new Rect(0f, 0f, (int)component.rect.width, (int)component.rect.height), new Vector2(0f, 0f));
-			img.rectTransform.sizeDelta = new Vector2(component.rect.width, component.rect.height);
+			texture.SetPixels(pixels);
+			texture.Apply();
+			img.sprite = Sprite.Create(texture, new Rect(0f, 0f, (int)canvasRect.rect.width, (int)canvasRect.rect.height), new Vector2(0f, 0f));
+			img.rectTransform.sizeDelta = new Vector2(canvasRect.rect.width, canvasRect.rect.height);
 		}
 
 		private void UpdateTexture(Image el, Texture2D texture) {

@@ -234,18 +234,18 @@ namespace Adman
             JSONObject element = new JSONObject(text, -2, false, false);
             // A missing sections field or roll makes these calls throw, and the handler in Request
             // reports that through Fail.
-            JSONObject timelinObj = GetRoll(element.GetField("sections"));
-            if (timelinObj.Count == 0)
+            JSONObject timeline = GetRoll(element.GetField("sections"));
+            if (timeline.Count == 0)
             {
                 return null;
             }
             // Only the first timeline item is used.
-            timelinObj = timelinObj[0];
+            timeline = timeline[0];
             Dictionary<string, JSONObject> values = new Dictionary<string, JSONObject>();
-            for (int count = 0; count < timelinObj.Count; count++)
+            for (int count = 0; count < timeline.Count; count++)
             {
                 // A repeated key makes Dictionary.Add throw, which ends as a Fail.
-                values.Add(timelinObj.keys[count], timelinObj[count]);
+                values.Add(timeline.keys[count], timeline[count]);
             }
             AdmanSoundData sound = new AdmanSoundData(GetAsString(values, "src"), GetAsInt(values, "duration"));
             AdmanBannerData banner = GetBannerData(values);

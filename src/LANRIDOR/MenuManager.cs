@@ -189,24 +189,24 @@ namespace LANRIDOR
 		//Включение/выключение звуков
 		public void btnSoundOnOff()
 		{
-			bool b;
+			bool listenerOn;
 			// soundOnOff 0 means sound was off, so this branch turns it on and restores the saved
 			// volume to the slider.
 			if (PlayerPrefs.GetInt("soundOnOff", 1) == 0)
 			{
 				PlayerPrefs.SetInt("soundOnOff", 1);        // ставим звуки включенными
-				b = true;                                   // флаг включения AudioListener'а камеры (1)
+				listenerOn = true;                          // флаг включения AudioListener'а камеры (1)
 				imageSoundButton.sprite = soundEnabled;     // ставим картинку включенных звуков
 				soundSlider.value = PlayerPrefs.GetFloat("sound"); // перемещаем ползунок
 			} else
 			{
 				PlayerPrefs.SetInt("soundOnOff", 0);        // ставим звуки выключенными
 				PlayerPrefs.SetFloat("sound", soundSlider.value); // Сохраняем текущую громкость
-				b = false;                                  // флаг включения AudioListener'а камеры (0)
+				listenerOn = false;                         // флаг включения AudioListener'а камеры (0)
 				imageSoundButton.sprite = soundDisabled;    // ставим картинку выюключенных звуков
 				soundSlider.value = 0; // перемещаем ползунок
 			}
-			cameraAudioListener.enabled = b;                // включаем/выключаем AudioListener камеры
+			cameraAudioListener.enabled = listenerOn;       // включаем/выключаем AudioListener камеры
 		}
 
 		void Awake()

@@ -8,7 +8,7 @@ namespace LANRIDOR
 		public float dx, dy;
 		public bool isUnscaledDeltaTime;
 		float mouseCurrX, mousePrevX, mouseCurrY, mousePrevY;
-		bool b;
+		bool tracking;
 		float dt = 0;
 
 		/// <summary>
@@ -32,7 +32,7 @@ namespace LANRIDOR
 					// A press opens a long tracking window; releasing the button turns the whole
 					// component off until SetIsOn is called.
 					dt = 1000;
-					b = true;
+					tracking = true;
 					dy = 0;
 					mouseCurrX = Input.mousePosition.x;
 					mousePrevX = mouseCurrX;
@@ -43,14 +43,14 @@ namespace LANRIDOR
 				if (dt < 0)
 				{
 					dt = 0;
-					b = false;
+					tracking = false;
 				}
 				else
 				{
 					if (isUnscaledDeltaTime) dt -= Time.unscaledDeltaTime;
 					else
 						dt -= Time.deltaTime;
-					if (b)
+					if (tracking)
 					{
 						mousePrevX = mouseCurrX;
 						mouseCurrX = Input.mousePosition.x;
