@@ -81,11 +81,11 @@ public class SleepAbility : ActiveAbility
 
         UIController.Instance.FadeTo(Color.black, 1f);
         yield return new WaitForSeconds(1.5f);
-        // Game time is frozen, so the wait uses real time: five seconds of progress bar plus one
-        // second.
+        // Game time is frozen, so the wait uses real time: sleepTime seconds of progress bar plus
+        // one second.
         Time.timeScale = 0f;
-        UIController.Instance.ShowProgressBar(sleepSprite, 0, 1, 5, true);
-        float to = Time.realtimeSinceStartup + 5 + 1;
+        UIController.Instance.ShowProgressBar(sleepSprite, 0, 1, sleepTime, true);
+        float to = Time.realtimeSinceStartup + sleepTime + 1;
         while (to > Time.realtimeSinceStartup)
         {
             yield return 0;
