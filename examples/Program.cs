@@ -1,4 +1,4 @@
-// Example for the library parts no scene uses: the convex hull (L1) and the audio ad client against the local ad server (L2).
+// Example for the library parts no scene uses: the convex hull and the audio ad client against the local ad server.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -20,7 +20,7 @@ namespace Host
 			Add<Camera>(cam);
 			Add<HighlightNearestFace>(Go("Cube", cam.transform));
 
-			// D1: ads and cloud check (the ads stand-in is kept from the Menu; this one serves a start in Demo)
+			// Ads and cloud check (the ads stand-in is kept from the Menu; this one serves a start in Demo)
 			Add<GBNHZinit>(Go("GBNHZinit"));
 			Transform canvas = Canvas("Canvas").transform;
 			TestAds ads = Add<TestAds>(Go("TestAds"));
@@ -31,7 +31,7 @@ namespace Host
 			Button("btnRestart", canvas, ads, "Restart");
 			Button("btnNextScene", canvas, Add<SceneSwaper>(Go("SceneSwaper")), "NextScene");
 
-			// D3: collider gizmos
+			// Collider gizmos
 			Box(Go("Box").transform, new Vector3(0, 0, 0), new Vector3(3, 1, 1), Add<BoxCollider>, DrawCollider.ColliderType.Box).size = new Vector3(2, 1, 1);
 			Box(Go("Sphere").transform, new Vector3(5, 0, 0), Vector3.one, Add<SphereCollider>, DrawCollider.ColliderType.Sphere).radius = 0.5f;
 			CapsuleCollider caps = Box(Go("Capsule").transform, new Vector3(10, 0, 0), Vector3.one, Add<CapsuleCollider>, DrawCollider.ColliderType.Capsule);
@@ -45,7 +45,7 @@ namespace Host
 			mc.sharedMesh = mesh;
 			mc.GetComponentInChildren<DrawCollider>().mesh = mesh;
 
-			// D4: animation actions and a click
+			// Animation actions and a click
 			GameObject helperGo = Go("AnimHelper");
 			AnimationsHelper helper = Add<AnimationsHelper>(helperGo);
 			Animation anim = Add<Animation>(Go("Model", helperGo.transform));
