@@ -120,8 +120,12 @@ namespace MIConvexHull
 			// Every point of the plane lies on the lowest point's side of the edge, or on the edge between its ends.
 			double[] a = p[edge[0]], b = p[edge[1]], ab = Diff(b, a);
 			double tol = eps * scale;
-			return plane.All(i => Dot(across, Diff(p[i], a)) > tol
-				|| Dot(across, Diff(p[i], a)) >= -tol && Dot(Diff(p[i], a), ab) >= -tol && Dot(Diff(p[i], b), ab) <= tol);
+			return plane.All(i =>
+			{
+				double[] fromA = Diff(p[i], a);
+				double side = Dot(across, fromA);
+				return side > tol || side >= -tol && Dot(fromA, ab) >= -tol && Dot(Diff(p[i], b), ab) <= tol;
+			});
 		}
 
 		static double[] Diff(double[] x, double[] y)
