@@ -45,7 +45,7 @@ public class MissionManager : MonoBehaviour
         {
             pauseMissionName.text = "Free play";
         }
-        string progressKey = "Mission_"+mission.gameObject.GetComponent<Mission>().name+"_progress";
+        string progressKey = "Mission_"+mission.name+"_progress";
         if (!PlayerPrefs.HasKey(progressKey))
             PlayerPrefs.SetInt(progressKey, 0);
 
